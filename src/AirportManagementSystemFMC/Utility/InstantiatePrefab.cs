@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class InstantiatePrefab : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+    
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class FmcFlightplanButton : FMCPageLoaderButton
+{
+  public override void PerformClick()
+  {
+    base.PerformClick();
+    FMCRoutingSystem.ScrollWaypoints(0);
+  }
+
+
+}

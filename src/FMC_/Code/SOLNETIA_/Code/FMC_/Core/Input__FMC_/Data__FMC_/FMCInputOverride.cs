@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FMCInputOverride : MonoBehaviour
+{
+    private void Start()
+    {
+        
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AircraftAnimator : MonoBehaviour
+    {
+        [SerializeField] private Animator animator;
+        public Animator GetAnimator() => animator;
+    }

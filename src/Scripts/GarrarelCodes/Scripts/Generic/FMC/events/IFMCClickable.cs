@@ -1,0 +1,4 @@
+public interface IFMCClickable
+{
+    void PerformClick();
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class IRaycastTarget : MonoBehaviour
+    {
+        void Start()
+        {
+        }
+
+        void Update()
+        {
+        }
+    }

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class UIFocusOnHover : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class NavigationCenter : MonoBehaviour
+{
+    public static NavigationCenter instance;
+
+    private void Awake()
+    {
+        instance = this;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[RequireComponent(typeof(RectTransform))]
+public class PFDAttitude : MonoBehaviour
+{
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
