@@ -17,6 +17,7 @@ namespace SOLNETIA.Player
         public static void Start(string scene = Scenes.First)
         {
             Engine.SceneBuilder = Scenes.Build;
+            Engine.Reset();
             Engine.LoadScene(scene);
         }
 

@@ -90,6 +90,15 @@ namespace UnityEngine
 
         static bool Live(MonoBehaviour b) => !b.destroyed && b.enabled && b.awoken && b.gameObject.activeInHierarchy;
 
+        /// <summary>Host: ends the running game (every object, kept ones too), as quitting the player does.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject go in objects.ToList()) if (go.transform.parent == null) Destroy(go);
+            FlushDestroyed();
+            pendingScene = null;
+            Time.time = 0;
+        }
+
         public static void LoadScene(string name)
         {
             foreach (GameObject go in objects.ToList()) if (go.transform.parent == null && !go.keepOnLoad) Destroy(go);
