@@ -1,6 +1,5 @@
 using System;
 using System.Text.RegularExpressions;
-using Airports;
 using Code.SOLNETIA_Code.Flight_Plan;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using Code.SOLNETIA_Code.FMC.FMC_Code.Core.Generic__FMC_;
 using Code.SOLNETIA_Code.FMC.FMC_Code.Core.Input__FMC_.Data__FMC_;
 using Code.SOLNETIA_Code.Flight_Plan;
-using Code.SOLNETIA_Code.Simulator;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,11 +2,9 @@ using System;
 using Code.SOLNETIA_Code.FMC;
 using UnityEngine;
 using UnityEngine.UI;
-using DCSFuelManager;
 using TMPro;
 using Code.SOLNETIA_Code.FMC.FMC_Code.Core.Input__FMC_.Data__FMC_;
 using Code.SOLNETIA_Code.Flight_Plan;
-using AircraftCore;
 using Code.SOLNETIA_Code.FMC.FMC_Code.Core.Input__FMC_;
 
 public class FMCPageManager : MonoBehaviour

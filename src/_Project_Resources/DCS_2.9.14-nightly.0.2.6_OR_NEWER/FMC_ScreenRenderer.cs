@@ -1,6 +1,5 @@
 using System;
 using Code.SOLNETIA_Code.FMC.FMC_Code.Core.Input__FMC_.Data__FMC_;
-using FMC;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,8 +1,5 @@
 using Code.SOLNETIA_Code.Flight_Plan;
 using Code.SOLNETIA_Code.FMC.FMC_Code.Core.Input__FMC_.Data__FMC_;
-using Code.SOLNETIA_Code.Weather;
-using Code.SOLNETIA_Code.WeatherData;
-using Code.UniversalMessagingSystem.UMS_Main_Code;
 using FMC_New_Frontend.Core.CAD_Input_Management;
 using System;
 using System.Collections.Generic;
@@ -28,6 +25,7 @@ public class FmclrButton : FMCUIButton, IFMCClickable, IFMCButton
     M4,
     M5,
     M6,
+    NULL,
   }
 
   //A pseudo-'call_id' in legacy style for identifying the main function of each fmclrButton.

@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Threading;
-using Astronautics;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq; // Ensure you have the correct using directive
 

@@ -1,5 +1,4 @@
 using Code.SOLNETIA_Code.AM320.General;
-using Code.SOLNETIA_Code.FMC.FMC_Code.Core.PERF;
 using UnityEngine;
 
 namespace Code.SOLNETIA_Code.AM320.General

@@ -1,4 +1,3 @@
-using Code.SOLNETIA_Code.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
