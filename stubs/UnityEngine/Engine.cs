@@ -13,7 +13,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static bool loading;
         static readonly List<Object> toDestroy = new List<Object>();
-        static int sequence;
+        internal static int sequence;
 
         /// <summary>Script execution order (lower first), as set in Unity's project settings.</summary>
         public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
@@ -27,7 +27,7 @@ namespace UnityEngine
         public static void EndScene()
         {
             loading = false;
-            foreach (GameObject go in objects.ToList()) if (go.activeInHierarchy) WakeHierarchy(go);
+            foreach (MonoBehaviour b in Behaviours().ToList()) if (b.gameObject.activeInHierarchy) Awake(b);
         }
 
         public static IEnumerable<GameObject> Objects => objects.Where(g => !g.destroyed);
@@ -64,7 +64,6 @@ namespace UnityEngine
         internal static void Awake(Component c)
         {
             if (c is not MonoBehaviour b || b.awoken) return;
-            if (b.order == 0) b.order = ++sequence;
             b.awoken = true;
             Send(b, "Awake");
         }

@@ -71,7 +71,7 @@ namespace UnityEngine
         {
             if (_activeSelf == value) return;
             _activeSelf = value;
-            if (value && activeInHierarchy) Engine.WakeHierarchy(this);
+            if (value && activeInHierarchy && !Engine.loading) Engine.WakeHierarchy(this);
             if (!value) foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>(true)) b.StopAllCoroutines();
         }
 
@@ -82,6 +82,7 @@ namespace UnityEngine
                 foreach (Type t in req.types) if (GetComponent(t) == null) AddComponent(t);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            if (c is MonoBehaviour b) b.order = ++Engine.sequence;
             components.Add(c);
             if (activeInHierarchy && !Engine.loading) Engine.Awake(c);
             return c;

@@ -565,7 +565,7 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
                 nonFormattedHeading -= 360;
             }
 
-            heading_final = FMCStringUtility.CleanString((nonFormattedHeading / 10).ToString());
+            heading_final = FMCStringUtility.CleanString((nonFormattedHeading / 10).ToString("00"));
             
             char lastRingChar = '_';
             if (rwy_ident[^1] == 'L')
