@@ -53,7 +53,7 @@ namespace SOLNETIA.Player
   rclick                click the right mouse button where the mouse is
   hover NAME | unhover  move the mouse over NAME (pointer enter), or away (pointer exit)
   mouse X Y             move the mouse to screen pixels X Y
-  type NAME TEXT        type TEXT into the text field NAME
+  type NAME TEXT        type TEXT into the text field NAME (type NAME = TEXT when NAME has spaces)
   wait SECONDS          let game time run
   scene NAME            load a scene (Intro, Main)
   screen                print the FMC screen
@@ -65,7 +65,11 @@ namespace SOLNETIA.Player
 
         public static string Run(string line)
         {
-            string[] w = line.Split(' ', 2 + (line.StartsWith("type ") ? 1 : 0), StringSplitOptions.RemoveEmptyEntries);
+            // A NAME is the rest of the line (names have spaces); `type NAME = TEXT` when the name has spaces.
+            string verb = line.Split(' ')[0].ToLowerInvariant();
+            string[] w = verb is "click" or "hover" or "show" or "scene" or "list" ? line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries)
+                : verb == "type" && line.Contains(" = ") ? new[] { verb }.Concat(line[5..].Split(" = ", 2)).ToArray()
+                : line.Split(' ', verb == "type" ? 3 : 8, StringSplitOptions.RemoveEmptyEntries);
             string Arg(int i) => i < w.Length ? w[i] : throw new ArgumentException($"'{w[0]}' needs more words (see help)");
             GameObject Named(int i) => SceneKit.Find(Arg(i)) ?? throw new ArgumentException($"no object named '{Arg(i)}' (try: list)");
             float Num(int i) => float.Parse(Arg(i), CultureInfo.InvariantCulture);
