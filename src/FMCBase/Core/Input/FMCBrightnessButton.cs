@@ -9,7 +9,7 @@ public class FMCBrightnessButton : FMCButton
 
   protected override void Update()
   {
-    if (Input.GetKeyDown(KeyCode.M))
+    if (brightnessMode == BrightnessMode.Add && Input.GetKeyDown(KeyCode.M))
     {
       IncrementBrightness();
     }

@@ -79,7 +79,7 @@ public class FMCThreadRelay : MonoBehaviour
         // thread is null
         if (_thread == null) return;
 
-        _enlistedThreads.Add(_thread, _finishAction);
+        lock (_enlistedThreads) _enlistedThreads.Add(_thread, _finishAction);
 
         Debug.Log($"Enlisted thread {_thread.Name} with the finishing action: {_finishAction}()");
 
@@ -119,6 +119,7 @@ public class FMCThreadRelay : MonoBehaviour
         Debug.Log("Started monitor thread...");
 
         while (_enlistedThreads.Count > 0)
+        lock (_enlistedThreads) // * shared with the enlisting threads and the main thread
         {
             Dictionary<Thread, Action> _threads_onclosure = new Dictionary<Thread, Action>();
             List<KeyValuePair<Thread, Action>> _cleanupList = new List<KeyValuePair<Thread, Action>>();
@@ -205,6 +206,6 @@ public class FMCThreadRelay : MonoBehaviour
             _Debug = false;
         }
 
-        LaunchFinishedActionsIfAny();
+        lock (_enlistedThreads) LaunchFinishedActionsIfAny();
     }
 }
