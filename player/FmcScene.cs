@@ -26,15 +26,19 @@ namespace SOLNETIA.Player
             Engine.ExecutionOrder[typeof(FMCPageManager)] = -200;
             Engine.ExecutionOrder[typeof(FMCController)] = -100;
 
+            // The camera looks down on the MCDU lying flat before it (FMCCameraFocus keeps the camera's height and
+            // FMCCameraController narrows it to 40 degrees), far enough that every key is drawn on the screen.
             GameObject camera = Obj("Main Camera", null, typeof(Camera));
             camera.tag = "MainCamera";
+            camera.transform.SetPositionAndRotation(new Vector3(0, 3.2f, 0), Quaternion.Euler(90, 0, 0));
+            camera.GetComponent<Camera>().fieldOfView = 40;
 
             var font = Placeholder<TMP_FontAsset>("FMC Font");
             GameObject screenPrefab = ScreenPrefab(font);
 
-            // The MCDU, 2 m in front of the camera: the screen framed by the line-select keys, the keypad below.
+            // The MCDU, face up below the camera: the screen framed by the line-select keys, the keypad below.
             GameObject fmc = Obj("FMC");
-            fmc.transform.position = new Vector3(0, 0, 2);
+            fmc.transform.rotation = Quaternion.Euler(90, 0, 0);
             Add<FMCPhysicalScreen>(Obj("FMC Physical Screen", fmc.transform)).transform.localPosition = new Vector3(0, 0.55f, 0.02f);
             var lsks = Sides.Select((side, i) => Add<FmclrButton>(Key(side.ToString(), fmc.transform, i < 6 ? -1.2f : 1.2f, 0.95f - 0.16f * (i % 6)),
                 ("fMclrSide", side))).ToArray();

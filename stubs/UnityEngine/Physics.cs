@@ -45,7 +45,9 @@ namespace UnityEngine
             }
             if (tMax < 0 || tMin > tMax) return false;
             // Parameter t is along the local direction d, which maps back to the world ray one to one.
-            distance = Mathf.Max(tMin, 0);
+            // A ray from inside misses the box, unless back faces are queried: then it hits where it leaves (as a closed mesh does).
+            if (tMin < 0 && !Physics.queriesHitBackfaces) return false;
+            distance = tMin < 0 ? tMax : tMin;
             return true;
         }
     }
