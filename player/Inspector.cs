@@ -51,6 +51,7 @@ namespace SOLNETIA.Player
         {
             null => "None",
             string s => "\"" + s.Replace("\n", "\\n") + "\"",
+            Sprite sp => sp ? $"{sp.name} (Sprite {sp.rect.width}x{sp.rect.height})" : "Missing",
             UnityEngine.Object o => o ? $"{o.name} ({o.GetType().Name})" : "Missing",
             IDictionary d => "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => $"{k}: {Format(d[k])}")) + "}",
             IEnumerable e => "[" + string.Join(", ", e.Cast<object>().Take(12).Select(Format)) + "]",
