@@ -19,11 +19,11 @@ public class FMCNumpadSpecial : FMCUIButton
     
     if (matchedNormal)
     {
-      keypadText = keypadText.Replace(charAtPos, alt_character);
+      keypadText = keypadText.Remove(keypadText.Length - 1) + alt_character;
     }
     else if (matchedAlt)
     {
-      keypadText = keypadText.Replace(charAtPos, character);
+      keypadText = keypadText.Remove(keypadText.Length - 1) + character;
     }
 
     FMCScreenRenderer.Instance.SetKeypad(keypadText);

@@ -162,7 +162,7 @@ public class FMCInputManager : MonoBehaviour
         input = input.Replace("/", string.Empty);
         input = FMCStringUtility.CleanString(input);
         Debug.Log("Removed slash: " + input);
-        string altinp = FMCSlashedInputManager.FMCLRSwap(_btn, FMCRegex.GetMatchingFMCDataTypeForString(input).fmcData, input, 0);
+        string altinp = FMCSlashedInputManager.FMCLRSwap(_btn, FMCRegex.GetFmcDataTypeForString(input), input, 0);
         if (altinp == FMCScreenRenderer.Instance.GetButtonUIReader(_btn.fMclrSide).GetSubText())
         {
             FMCScreenRenderer.Instance.ThrowFMCError("Invalid Input.");
