@@ -204,6 +204,7 @@ public class FMCFlightplan : MonoBehaviour, IFMCQuerier
 
             AirportJSON airportJs = AirportsDB.GetAirport(needString);
             route.GetAlternateFlightplanData().SetSelectedAirport(airportJs);
+            FMCDataRelay.instance.GetSelectedFMCDatabase().PushStringData(needChannel, needString);
         }
         else
         {

@@ -451,8 +451,8 @@ public class FlightplanProfile
             case FmclrButton.FmcFunc.SetCruiseTemp:
                 bool valid;
                 int cruiseAltitudeValue;
-                valid = FMCStringUtility.GetCruiseAltitudeFromValidFlightLevelString(input, out cruiseAltitudeValue);
-                if (valid) cruiseFL = cruiseAltitudeValue;
+                valid = FMCStringUtility.GetCruiseAltitudeFromValidFlightLevelString(split[0], out cruiseAltitudeValue);
+                if (valid) { cruiseFL = cruiseAltitudeValue * 100; CruiseTemp = int.Parse(split[1]); }
                 break;
             case FmclrButton.FmcFunc.SetFlightNumber:
                 _flightNumber = input;
@@ -478,7 +478,7 @@ public class FlightplanProfile
                 string stone = input.Insert(4, "/");
                 string[] stwo = FMCStringUtility.Separate(stone, '/');
                 AirportJSON departureAirportInput = AirportsDB.GetAirport(stwo[0]);
-                AirportJSON arrivalAirportInput = AirportsDB.GetAirport(stwo[1]);
+                AirportJSON arrivalAirportInput = AirportsDB.GetAirport(stwo[1].Substring(0, 4));
                 
                 _route.GetCompanyRoute().SetCoRouteID(departureAirportInput, arrivalAirportInput);
                 
@@ -486,7 +486,7 @@ public class FlightplanProfile
             
             case FmclrButton.FmcFunc.SetAltnCorte:
                 
-                string altnCoRouteID = Regex.Match(input, "/" + FMCRegex.coRteIdRegex).Value;
+                string altnCoRouteID = Regex.Match(input, FMCRegex.coRteIdRegex).Value;
                 string aoneStone = altnCoRouteID.Insert(4, "/");
                 string[] atwoStwo = FMCStringUtility.Separate(aoneStone, '/');
                 SetAltCoRouteID(altnCoRouteID, atwoStwo[0], atwoStwo[1]);

@@ -77,9 +77,9 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
                 Debug.Log("FLT NBR SET TO: " + fltNumber);
                 break;
             case FmclrButton.FmcFunc.SetCrzAlt:
-                var fl = int.Parse(_input.GetImmediateString()) * 1000;
+                var fl = int.Parse(_input.GetImmediateString()) * 100;
                 GlobalFlightData.Instance._flightplanProfile.SetCruiseFL(fl);
-                var flightLevel = string.Format("FL{0}", fl / 1000);
+                var flightLevel = string.Format("FL{0}", fl / 100);
                 var stdCruiseTemp = Mathf.Abs(GlobalFlightData.Instance._flightplanProfile.GetCruiseTemp()).ToString();
                 var newCrzTemp = flightLevel + "/" + (stdCruiseTemp.Length < 2 ? "0" + stdCruiseTemp : stdCruiseTemp);
                 if (fl > 24000) newCrzTemp = newCrzTemp.Insert(6, "-");
@@ -233,8 +233,8 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
                 break;
         }
 
-        FMCScreenRenderer.Instance.ClearKeypad();
-        FMCController.Instance.RefreshFMCPage();
+        if (FMCScreenRenderer.Instance.GetKeypadText() == input) FMCScreenRenderer.Instance.ClearKeypad();
+        if (channel != FmclrButton.FmcFunc.SetDepartureArrival) FMCController.Instance.RefreshFMCPage();
         OnFMCDataWritten?.Invoke(channel, _input);
     }
 
@@ -332,7 +332,7 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
         var departureRunway = _input.GetImmediateString();
 
         var departureAirport = GlobalFlightData.Instance._flightplanProfile.GetRoute()
-            .GetOriginData().GetSelectedAirport().GetAirportJS().ident;
+            .GetOriginData().GetSelectedAirport().GetAirportJS()?.ident ?? "";
 
         if (departureAirport != "")
         {
@@ -384,9 +384,7 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
             .ToString();
 
 
-        var raw2 = "";
-        raw2 += secondMatch[1];
-        raw2 += secondMatch[2];
+        var raw2 = secondMatch.Substring(1);
         var tempValue = int.Parse(raw2);
 
         var inputSceenReflection = _input.GetSubmittedKeypadString();

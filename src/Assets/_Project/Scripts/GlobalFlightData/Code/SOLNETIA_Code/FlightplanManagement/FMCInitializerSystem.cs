@@ -176,7 +176,7 @@ public class FMCInitializerSystem
     public static void SubmitRandomDepartureArrivalAirports(List<AirportJSON> collection, out AirportJSON Dep_Airport, out AirportJSON Arr_Airport)
     {
         Dep_Airport = GetRandomAirport(collection);
-        Arr_Airport = GetRandomAirport(collection);
+        do Arr_Airport = GetRandomAirport(collection); while (Arr_Airport == Dep_Airport);
         Debug.Log($"Randomized Dep airport: {Dep_Airport.ident}");
         Debug.Log($"Randomized Arr airport: {Arr_Airport.ident}");
         SubmitDepartureArrivalAirports(Dep_Airport, Arr_Airport);
