@@ -50,8 +50,8 @@ namespace SOLNETIA.Player
             return new[] { lines[0], string.Join(" ", lines.Skip(1)).Trim() };
         }
 
-        /// <summary>Text without TextMeshPro's rich-text tags (lower-case tag names, so "&lt;RETURN" stays).</summary>
-        static string Plain(string text) => Regex.Replace(text ?? "", "</?[a-z]+(=[^<>]*)?>", "");
+        /// <summary>Text without TextMeshPro's rich-text tags (lower-case tag names, so "&lt;RETURN" stays), a tab shown as a space.</summary>
+        static string Plain(string text) => Regex.Replace(text ?? "", "</?[a-z]+(=[^<>]*)?>", "").Replace('\t', ' ');
 
         static void Line(StringBuilder sb, string left, string centre, string right = "")
         {

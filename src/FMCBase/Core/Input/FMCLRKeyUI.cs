@@ -226,7 +226,7 @@ public class FmclrButton : FMCUIButton, IFMCClickable, IFMCButton
 
       if (selfMatch)
       {
-        FMCScreenRenderer.Instance.ClearKeypad();
+        if (keypadText != string.Empty) FMCScreenRenderer.Instance.ClearKeypad();
       }
       else if (currPage.INOP)
       {
@@ -235,6 +235,7 @@ public class FmclrButton : FMCUIButton, IFMCClickable, IFMCButton
       else
       {
         bool validKeypadInput = keypadText != string.Empty;
+        bool deletion = validKeypadInput && FMCLRDeletionMode();
         if (validKeypadInput)
         {
           ApplyKeypadInput(keypadText);
@@ -251,7 +252,10 @@ public class FmclrButton : FMCUIButton, IFMCClickable, IFMCButton
           }
         }
 
+        // A deletion carried out has refreshed the page (resetting the deletion system): the row now holds what came after.
+        if (deletion && !FMCDeletionSystem.GetAwaitingDeletion()) return;
         OnFMCLRClicked?.Invoke(this, keypadText);
+        if (deletion) FMCDeletionSystem.SetAwaitingDeletion(false); // a refused deletion ends once the click is answered
         Debug.Log("OnFMCLRClicked");
       }
     }
