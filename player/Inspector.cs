@@ -47,15 +47,21 @@ namespace SOLNETIA.Player
                         yield return f;
         }
 
-        public static string Format(object v) => v switch
+        /// <summary>A value as the inspector draws it; the game's own plain classes open one level, field by field.</summary>
+        public static string Format(object v) => Format(v, 0);
+
+        static string Format(object v, int depth) => v switch
         {
             null => "None",
             string s => "\"" + s.Replace("\n", "\\n") + "\"",
             Sprite sp => sp ? $"{sp.name} (Sprite {sp.rect.width}x{sp.rect.height})" : "Missing",
             UnityEngine.Object o => o ? $"{o.name} ({o.GetType().Name})" : "Missing",
-            IDictionary d => "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => $"{k}: {Format(d[k])}")) + "}",
-            IEnumerable e => "[" + string.Join(", ", e.Cast<object>().Take(12).Select(Format)) + "]",
+            IDictionary d => "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => $"{k}: {Format(d[k], depth + 1)}")) + "}",
+            IEnumerable e => "[" + string.Join(", ", e.Cast<object>().Take(12).Select(x => Format(x, depth + 1))) + "]",
             float f => f.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture),
+            _ when depth == 0 && v.GetType().Assembly == typeof(FMCController).Assembly && !v.GetType().IsEnum =>
+                v.GetType().Name + " {" + string.Join(", ", v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .Where(f => !f.Name.Contains('<')).Select(f => $"{f.Name}: {Format(f.GetValue(v), 1)}")) + "}",
             _ => v.ToString(),
         };
     }
