@@ -12,25 +12,13 @@ using F = FmclrButton.FmcFunc;
 namespace SOLNETIA.Tests
 {
     /// <summary>Data entry on INIT A, INIT B, PERF TAKE OFF and DEPARTURES, INIT REQUEST; the queries and formats under them.</summary>
-    public class FmcEntryTests : IDisposable
+    public class FmcEntryTests : FmcTest
     {
-        const string Suites = "Self Load/FMC ScriptableObjects/FMC Suites/";
-        // Saved values and the route selection title are assets, shared by every run in the process: each test puts them back.
-        readonly Dictionary<FMCDataElement, string> saved = Resources.LoadAll<FMCDataElement>("Self Load/FMC ScriptableObjects/FMC Memory/")
-            .ToDictionary(e => e, e => e.dataValue);
-        readonly string routeTitle = (string)SceneKit.Get(Resources.Load<FMCPage>(Suites + "ROUTE SELECTION"), "pageTitle");
-
-        public void Dispose()
-        {
-            foreach (var (element, value) in saved) element.dataValue = value;
-            Resources.Load<FMCPage>(Suites + "ROUTE SELECTION").SetPageTitle(routeTitle);
-            FMCDeletionSystem.ResetDeletionSystem();
-        }
 
         static FlightplanProfile Profile => GlobalFlightData.Instance.GetFlightplanProfile();
         static FMCFlightplan Plan => FMCFlightplan.instance;
-        static string Screen() => Regex.Replace(Play.Screen(), " +", " ");
-        static string Pad() => Play.Screen().Split('\n')[^3].Trim('|', ' ', '\r');
+        static string Screen() => Play.Screen();
+        static string Pad() => Play.Pad();
 
         /// <summary>A new run of the game (nothing saved yet), lit, on INIT A.</summary>
         static void InitA()

@@ -11,21 +11,8 @@ using Xunit;
 namespace SOLNETIA.Tests
 {
     /// <summary>The FMC's keys: scratchpad, CLR and deletion, keyboard mode, copying, slashed entry, descriptions, click sounds.</summary>
-    public class FmcKeysTests : IDisposable
+    public class FmcKeysTests : FmcTest
     {
-        const string Suites = "Self Load/FMC ScriptableObjects/FMC Suites/";
-        // Saved values and page titles are assets, shared by every run in the process: each test puts them back.
-        readonly Dictionary<FMCDataElement, string> saved = Resources.LoadAll<FMCDataElement>("Self Load/FMC ScriptableObjects/FMC Memory/")
-            .ToDictionary(e => e, e => e.dataValue);
-        readonly string routeTitle = (string)SceneKit.Get(Resources.Load<FMCPage>(Suites + "ROUTE SELECTION"), "pageTitle");
-
-        public void Dispose()
-        {
-            foreach (var (element, value) in saved) element.dataValue = value;
-            Resources.Load<FMCPage>(Suites + "ROUTE SELECTION").SetPageTitle(routeTitle);
-            FMCInputManager.keyboardInputActive = false;
-            FMCDeletionSystem.ResetDeletionSystem();
-        }
 
         /// <summary>The Main scene, powered up, lit, on INIT A.</summary>
         static void InitA()
@@ -35,12 +22,9 @@ namespace SOLNETIA.Tests
             Play.Run("click BRT\nclick INIT");
         }
 
-        /// <summary>Clicks each character's key, as a user types.</summary>
-        static void Type(string text) => Play.Run(string.Concat(text.Select(c => "click " + (c == ' ' ? "SP" : c.ToString()) + "\n")));
-        /// <summary>The printed screen, runs of spaces made one.</summary>
-        static string Screen() => Regex.Replace(Play.Screen(), " +", " ");
-        /// <summary>The scratchpad as the printed screen shows it (the last line in the box).</summary>
-        static string Pad() => Play.Screen().Split('\n')[^3].Trim('|', ' ', '\r');
+        static void Type(string text) => Play.Type(text);
+        static string Screen() => Play.Screen();
+        static string Pad() => Play.Pad();
         static string Text(string name) => Play.Find(name).GetComponent<TextMeshProUGUI>().text;
         static bool DescriptionOpen() => Play.Find("Description Wrapper").activeSelf;
 

@@ -17,7 +17,7 @@ namespace SOLNETIA.Tests
         static FmcStartTests() => Debug.Logged += (level, text) => { lock (log) log.Add(text); };
         static bool Logged(string text) { lock (log) return log.Any(l => l.Contains(text)); }
         /// <summary>The printed screen, runs of spaces made one.</summary>
-        static string Screen() => Regex.Replace(Play.Screen(), " +", " ");
+        static string Screen() => Play.Screen();
 
         /// <summary>The Main scene, powered up, lit a step by BRT.</summary>
         static void Lit()

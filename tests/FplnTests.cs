@@ -11,12 +11,11 @@ namespace SOLNETIA.Tests
     {
         static FlightplanRoute Route => GlobalFlightData.Instance.GetFlightplanProfile().GetRoute();
         static string[] Names => Route.GetCompleteRouteWaypoints().Select(w => w.GetWaypointRealName()).ToArray();
-        static string Screen() => Regex.Replace(Play.Screen(), " +", " ");
+        static string Screen() => Play.Screen();
         static string Title() => Screen().Split('\n')[2];
         static FlightplanWaypoint Wp(string name) => new FlightplanWaypoint(name, WaypointType.Fix);
 
-        /// <summary>Clicks each character's key, as a user types.</summary>
-        static void Type(string text) => Play.Run(string.Concat(text.Select(c => "click " + (c == ' ' ? "SP" : c.ToString()) + "\n")));
+        static void Type(string text) => Play.Type(text);
 
         /// <summary>The lit FMC with FROM/TO OEJN/OERK entered on INIT A, on F-PLN with the given waypoints en route.</summary>
         static void Fpln(params string[] enroute)
