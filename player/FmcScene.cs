@@ -83,6 +83,9 @@ namespace SOLNETIA.Player
             Add<FMCUpDownButton>(Key("DOWN", fmc, 0.34f, -0.19f, typeof(BoxCollider)), ("ButtonType", FMCUpDownButton.FMCUpDownButtonType.DOWN));
             Add<FMCClearButton>(Key("CLR", fmc, 0.68f, -0.19f), ("buttonTitle", "CLR"));
             Add<FMCNumpadSpecial>(Key("+/-", fmc, 1.02f, -0.19f, typeof(RectTransform), typeof(BoxCollider)), ("buttonTitle", "+/-"));
+            // Keys with no page here: they click (and sound) only.
+            Add<FMCButton>(Key("DIR", fmc, -1.19f, -0.40f), ("buttonTitle", "DIR"));
+            Add<FMCUIButton>(Key("AIRPORT", fmc, -1.19f, -0.57f, typeof(RectTransform), typeof(BoxCollider)), ("buttonTitle", "AIRPORT"));
 
             string[] characters = "1234567890ABCDEFGHIJKLMNOPQRSTUVWXYZ/.- ".Select(c => c.ToString()).ToArray();
             for (int i = 0; i < characters.Length; i++)

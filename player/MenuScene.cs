@@ -101,6 +101,7 @@ namespace SOLNETIA.Player
             GameObject button = UI("Main Menu Button", canvas.transform, 960, 540, typeof(Image), typeof(Button));
             button.GetComponent<Button>().onClick.AddListener(
                 Add<UILoadSceneButton>(button, ("buttonTitle", "Main Menu"), ("targetScene", Scenes.Main)).PerformClick);
+            Add<UIPauseScreenButton>(UI("Paused Title", canvas.transform, 960, 640), ("buttonTitle", "PAUSED"), ("passiveButton", true));
         }
 
         /// <summary>The launch screen: any key but Escape leaves it for the first cabin view.</summary>
@@ -122,6 +123,7 @@ namespace SOLNETIA.Player
             Add<UIQuickbarPilotHandButton>(hand, ("toggledHandSprite", BlankSprite("Hand Icon")), ("hiddenHandSprite", hidden),
                 ("handIconImage", Add<Image>(hand, ("sprite", hidden))));
             Add<Image>(UI("Start Button", canvas.transform, 1860, 1050, typeof(UIQuickbarStartButton)), ("sprite", BlankSprite("Start Icon")));
+            Add<Image>(UI("Quickbar Slot", canvas.transform, 1680, 1050, typeof(UIQuickbarButton)), ("sprite", BlankSprite("Slot Icon")));
 
             var ambience = Add<AudioSource>(Obj("Ambient Audio"), ("clip", Placeholder<AudioClip>("Cabin Ambience")), ("loop", true));
             Add<AmbientAudioManager>(ambience.gameObject, ("ambientAudioSource", ambience), ("defaultIcon", sound),
