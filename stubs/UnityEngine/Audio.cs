@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1;
-        public float volume = 1;
         public bool mute;
         public bool loop;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
