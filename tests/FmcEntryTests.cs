@@ -97,6 +97,16 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void CoRoutesBeforeFromToAreRefusedAndTheNextEntryIsTaken()
+        {
+            InitA();
+            Assert.Equal("INVALID CO ROUTE.", Enter("OEJNOERK01", "L1"));
+            Assert.Equal("DEST/ALTN MISMATCH.", Enter("HECA/OERKHECA", "L2"));
+            Assert.Equal("", Enter("45", "L5"));
+            Assert.Contains("| 45 ", Screen());
+        }
+
+        [Fact]
         public void AlternateIsCheckedAndSetAndItsCoRouteMustRunFromTheDestinationToIt()
         {
             FromTo();

@@ -87,6 +87,19 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void AMessageRaisedInsideAWriteIsReplacedByTheNextKeyAndClearedWholeByClr()
+        {
+            InitA();
+            Type("FL520/50");
+            Play.Run("click L6\nclick O");
+            Assert.Equal("O", Pad());
+            Play.Run("click CLR");
+            Type("FL520/50");
+            Play.Run("click L6\nclick CLR");
+            Assert.Equal("", Pad());
+        }
+
+        [Fact]
         public void KeyboardModeTypesLettersIntoTheScratchpadUntilSwitchedOff()
         {
             InitA();

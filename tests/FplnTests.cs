@@ -112,6 +112,14 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void APendingDeletionCancelledByAKeyLeavesTheRowsOpeningTheirPages()
+        {
+            Fpln("ABC");
+            Play.Run("click CLR\nclick A\nclick CLR\nclick L1");
+            Assert.Equal("| OEJN <Airport DATA> 1/1 |", Title());
+        }
+
+        [Fact]
         public void ArrowsScrollARowAtATimeWithinTheListAndFplnGoesBackToTop()
         {
             Fpln("AAA", "BBB", "CCC", "DDD", "EEE");

@@ -14,12 +14,12 @@ public class FMCFlightplan : MonoBehaviour, IFMCQuerier
 
     public string GetDepartureAirportICAO()
     {
-        return GetRoute().GetOriginData().GetSelectedAirport().GetAirportJS().ident;
+        return GetRoute().GetOriginData().GetSelectedAirport().GetAirportJS()?.ident;
     }
 
     public string GetArrivalAirportICAO()
     {
-        return GetRoute().GetDestinationData().GetSelectedAirport().GetAirportJS().ident;
+        return GetRoute().GetDestinationData().GetSelectedAirport().GetAirportJS()?.ident;
     }
 
     public string GetAlternateAirportICAO()

@@ -296,7 +296,7 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
         var isDestValid = strings[0] != strings[2];
 
         var pendingFlightplanDestination = GlobalFlightData.Instance._flightplanProfile.GetRoute()
-            .GetDestinationData().GetSelectedAirport().GetAirportJS().ident;
+            .GetDestinationData().GetSelectedAirport().GetAirportJS()?.ident;
         var isDestMatch = strings[1] != pendingFlightplanDestination;
 
         var hasErrors = isDestValid || isDestMatch;

@@ -23,7 +23,11 @@ namespace Code.SOLNETIA_Code.FMC.FMC_Code.Core.Input__FMC_.Data__FMC_
 
         public static event Action<FlightplanWaypoint> OnUIDiscontinuityDeleted;
 
-        public static void SetDeletionMode(NormalModeDeletionTarget mode) => _deletionMode = mode;
+        public static void SetDeletionMode(NormalModeDeletionTarget mode)
+        {
+            _deletionMode = mode;
+            if (mode != NormalModeDeletionTarget.LR) _awaitingDeletion = false; // a pending row deletion ends with its mode
+        }
         public static NormalModeDeletionTarget GetDeletionMode() => _deletionMode;
         public static void SetAwaitingDeletion(bool awaiting) => _awaitingDeletion = awaiting;
         public static bool GetAwaitingDeletion() => _awaitingDeletion;
@@ -31,7 +35,9 @@ namespace Code.SOLNETIA_Code.FMC.FMC_Code.Core.Input__FMC_.Data__FMC_
 
         public static void ResetDeletionSystem()
         {
-            SetDeletionMode(NormalModeDeletionTarget.CHAR);
+            // A message or copy left on the scratchpad stays whole: the next key replaces it, CLR clears it.
+            if (_deletionMode != NormalModeDeletionTarget.ENTIRE || !FMCScreenRenderer.Instance.KeypadHasContent())
+                SetDeletionMode(NormalModeDeletionTarget.CHAR);
             SetAwaitingDeletion(false);
         }
 
@@ -42,6 +48,7 @@ namespace Code.SOLNETIA_Code.FMC.FMC_Code.Core.Input__FMC_.Data__FMC_
         public static void DeleteUIReaderContent(FmclrButton button)
         {
             FMCScreenRenderer.Instance.ClearKeypad();
+            SetAwaitingDeletion(true); // clearing ended the LR mode; the row's click is still answered as a deletion
 
             FlightplanWaypoint wp = FMCRoutingSystem.OnAppropriatePage() ? FMCRoutingSystem.TryGetFlightplanWaypointFromLrid(button.GetFmclrid()) : null;
             if (wp == null)
