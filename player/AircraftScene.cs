@@ -84,15 +84,10 @@ namespace SOLNETIA.Player
             Add<PlayerFlashlight>(flashlight);
         }
 
-        /// <summary>The raycaster looks along the FMC's "Main Camera", whose position it casts from, at a target just in front.</summary>
+        /// <summary>The raycaster looks along the FMC's "Main Camera", whose position it casts from (its target is the FMC's screen).</summary>
         static void Raycaster()
         {
-            GameObject raycaster = Obj("Forward Raycaster", Camera.main?.transform);
-            Add<ForwardRaycaster>(raycaster);
-            GameObject target = Obj("Raycast Target", raycaster.transform);
-            target.transform.localPosition = new Vector3(0, 0, 0.3f);
-            Add<BoxCollider>(target, ("size", new Vector3(0.02f, 0.02f, 0.02f)));
-            Add<IRaycastTarget>(target);
+            Add<ForwardRaycaster>(Obj("Forward Raycaster", Camera.main?.transform));
         }
     }
 }

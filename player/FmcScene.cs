@@ -26,20 +26,25 @@ namespace SOLNETIA.Player
             Engine.ExecutionOrder[typeof(FMCPageManager)] = -200;
             Engine.ExecutionOrder[typeof(FMCController)] = -100;
 
-            // The camera looks down on the MCDU lying flat before it (FMCCameraFocus keeps the camera's height and
-            // FMCCameraController narrows it to 40 degrees), far enough that every key is drawn on the screen.
+            // The camera stands level, as the pilot's eyes, its centre on the screen of the MCDU upright before it
+            // (FMCCameraFocus keeps the camera's height and FMCCameraController narrows it to 40 degrees),
+            // far enough that every key is drawn on the screen.
             GameObject camera = Obj("Main Camera", null, typeof(Camera));
             camera.tag = "MainCamera";
-            camera.transform.SetPositionAndRotation(new Vector3(0, 3.2f, 0), Quaternion.Euler(90, 0, 0));
+            camera.transform.position = new Vector3(0, 0.55f, -4.4f);
             camera.GetComponent<Camera>().fieldOfView = 40;
 
             var font = Placeholder<TMP_FontAsset>("FMC Font");
             GameObject screenPrefab = ScreenPrefab(font);
 
-            // The MCDU, face up below the camera: the screen framed by the line-select keys, the keypad below.
+            // The MCDU, upright facing the camera: the screen framed by the line-select keys, the keypad below. The screen's
+            // glass stands before the keys (where the focused camera stops) and is what the forward raycaster looks at.
             GameObject fmc = Obj("FMC");
-            fmc.transform.rotation = Quaternion.Euler(90, 0, 0);
-            Add<FMCPhysicalScreen>(Obj("FMC Physical Screen", fmc.transform)).transform.localPosition = new Vector3(0, 0.55f, 0.02f);
+            GameObject glass = Obj("FMC Physical Screen", fmc.transform);
+            glass.transform.localPosition = new Vector3(0, 0.55f, -0.1f);
+            Add<BoxCollider>(glass, ("size", new Vector3(2.2f, 0.9f, 0.02f)));
+            Add<FMCPhysicalScreen>(glass);
+            Add<IRaycastTarget>(glass);
             var lsks = Sides.Select((side, i) => Add<FmclrButton>(Key(side.ToString(), fmc.transform, i < 6 ? -1.2f : 1.2f, 0.95f - 0.16f * (i % 6)),
                 ("fMclrSide", side))).ToArray();
             var pageManager = Add<FMCPageManager>(fmc, ("defaultFMCFont", font));

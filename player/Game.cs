@@ -61,9 +61,17 @@ namespace SOLNETIA.Player
             return false;
         }
 
-        /// <summary>Moves the mouse over the object, pointer-enters it if it is UI (and exits the last one).</summary>
+        static bool Shown(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent) if (t.GetComponent<Canvas>() is Canvas c && !c.enabled) return false;
+            return go.activeInHierarchy;
+        }
+
+        /// <summary>Moves the mouse over the object, pointer-enters it if it is UI (and exits the last one).
+        /// UI under a disabled canvas is not drawn, so it can't be pointed at.</summary>
         public static void Hover(GameObject go)
         {
+            if (go.GetComponentInParentCanvas() && !Shown(go)) throw new ArgumentException($"'{go.name}' isn't shown");
             var data = new PointerEventData { position = ScreenPoint(go) };
             if (hovered != null && hovered != go)
                 foreach (var h in hovered.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);

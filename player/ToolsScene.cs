@@ -31,7 +31,7 @@ namespace SOLNETIA.Player
             GameObject page = UI("Airport Search Page", canvas.transform);
             ((RectTransform)page.transform).pivot = new Vector2(0, 1);
             GameObject search = Obj("Airport Search", null, typeof(RectTransform), typeof(BoxCollider));
-            search.transform.SetPositionAndRotation(new Vector3(1.75f, 0, 0.8f), Quaternion.Euler(90, 0, 0));
+            search.transform.position = new Vector3(1.75f, 0.8f, 0);
             search.transform.localScale = new Vector3(0.4f, 0.14f, 0.05f);
             search.layer = FmcScene.KeyLayer;
             Add<AirportSearchUI>(search, ("buttonTitle", "SEARCH"), ("pageRect", page.transform),

@@ -90,16 +90,15 @@ namespace SOLNETIA.Tests
             Play.Main();
             Transform sun = Play.Find("Sun").transform;
             Image clouds = C<Image>("Clouds");
-            // The sky's up is the main camera's: the clouds are day-lit while the sun shines down along it.
-            Vector3 skyUp = UnityEngine.Camera.main.transform.up;
-            sun.rotation = Quaternion.LookRotation(-skyUp) * Quaternion.Euler(-10, 0, 0);
+            // The clouds are day-lit while the sun shines down, night-lit once it is below the horizon.
+            sun.rotation = Quaternion.Euler(75, 0, 0);
             float before = sun.eulerAngles.x;
             Play.Run("wait 1");
             Assert.InRange(Mathf.Repeat(sun.eulerAngles.x - before, 360), 1.9f, 2.2f);
             Assert.Equal(Mathf.Max(0, 1.5f * Vector3.Dot(Vector3.down, sun.forward)), C<Light>("Sun").intensity, 4);
             Assert.True(clouds.color.r > 0.95f);
             float offset = clouds.material.GetTextureOffset("_MainTex").x;
-            sun.rotation = Quaternion.LookRotation(skyUp + Vector3.up);
+            sun.rotation = Quaternion.Euler(-45, 0, 0);
             Play.Run("wait 1");
             Assert.Equal(0, C<Light>("Sun").intensity);
             Assert.Equal(Color.cyan, clouds.color);
@@ -123,11 +122,12 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
-        public void ForwardRaycasterRecordsTheTargetInFrontOfTheCamera()
+        public void ForwardRaycasterRecordsTheFmcScreenTheCameraLooksAt()
         {
             Play.Main();
-            Assert.Same(C<IRaycastTarget>("Raycast Target"), ForwardRaycaster.GetGlobalRaycastedScript());
-            Assert.Same(C<IRaycastTarget>("Raycast Target"), C<ForwardRaycaster>("Forward Raycaster").GetLocalRaycastedScript());
+            Assert.Equal("FMC Physical Screen", C<ForwardRaycaster>("Forward Raycaster").GetHitData().transform.name);
+            Assert.Same(C<IRaycastTarget>("FMC Physical Screen"), ForwardRaycaster.GetGlobalRaycastedScript());
+            Assert.Same(C<IRaycastTarget>("FMC Physical Screen"), C<ForwardRaycaster>("Forward Raycaster").GetLocalRaycastedScript());
         }
 
         [Fact]

@@ -153,15 +153,17 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
-        public void PointerEnterOnAUiButtonShowsItsOwnTitleAndExitHidesIt()
+        public void PointerEnterOnAUiButtonTitlesTheDescriptionAndExitHoldsItShutAWhile()
         {
-            Play.Main();
+            InitA();
+            Play.Run("press Space\nwait 1\npress F2\nwait 0.7");  // the menu buttons show once the checklist completes
             var button = Play.Find("About Us Button").GetComponent<FMCUIButton>();
-            Play.Run("hover About Us Button\nwait 1");
-            Assert.True(DescriptionOpen());
+            Play.Run("hover About Us Button");
             Assert.Equal((button.GetButtonTitle(), button.GetButtonDescription()), (Text("Description Title"), Text("Description Content")));
-            Play.Run("unhover\nwait 1");
+            Play.Run("unhover\nhover L5\nwait 1");
             Assert.False(DescriptionOpen());
+            Play.Run("wait 3");
+            Assert.True(DescriptionOpen());
         }
 
         [Fact]

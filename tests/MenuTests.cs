@@ -164,11 +164,16 @@ namespace SOLNETIA.Tests
             Play.Main();
             var urls = new List<string>();
             Application.URLOpened += urls.Add;
-            Play.Run("click About Us Button\nclick Community Button");
+            Assert.Throws<System.ArgumentException>(() => Play.Run("click About Us Button")); // held back until the checklist completes
+            Play.Run("press Space\nwait 1\npress F2\nwait 0.7\nclick About Us Button\nclick Community Button");
             Application.URLOpened -= urls.Add;
             Assert.Equal(new[] { "https://www.flighttraining.example", "https://community.example/discussions/10" }, urls);
+            foreach (string name in new[] { "About Us Button", "Community Button", "Main Menu Button" }) // no FMC key is under a menu button
+                Assert.False(Physics.Raycast(Camera.main.ScreenPointToRay(Game.ScreenPoint(Play.Find(name))), out _, 999, 1 << FmcScene.KeyLayer), name);
 
             GameObject manager = Play.Find("Game Manager"), music = Play.Find("BGM Audio"), state = Play.Find("Main Menu State");
+            Assert.Throws<System.ArgumentException>(() => Play.Run("click Main Menu Button"));
+            Assert.True(state);
             Play.Run("press Escape\nclick Main Menu Button\nwait 0.1");
             Assert.False(state);
             Assert.NotSame(state, MainMenuStateManager.Instance.gameObject);
