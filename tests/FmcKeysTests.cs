@@ -112,6 +112,14 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void KeyboardModeTypesDigits()
+        {
+            InitA();
+            Play.Run("click KEYBOARD\npress 1\npress 2\npress A");
+            Assert.Equal("12A", Pad());
+        }
+
+        [Fact]
         public void LineSelectKeyCopiesItsValueRefusesAWrongFormatAndTakesItsOwnValueAsAClear()
         {
             InitA();

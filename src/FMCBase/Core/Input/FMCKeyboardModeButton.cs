@@ -41,9 +41,10 @@ public class FMCKeyboardModeButton : MonoBehaviour, IFMCClickable
         {
           if (Input.GetKeyDown(vKey))
           {
-            if (vKey.ToString().Length > 3) //Long key names. Add more exceptions here as you deem fit.
-              return;
-            FMCController.Instance.GetFMCRenderer().AppendKeypad(vKey.ToString());
+            string key = vKey.ToString().Replace("Alpha", ""); //Digit keys are named Alpha0..Alpha9.
+            if (key.Length > 3) //Long key names. Add more exceptions here as you deem fit.
+              continue;
+            FMCController.Instance.GetFMCRenderer().AppendKeypad(key);
           }
         }
       }
