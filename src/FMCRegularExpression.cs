@@ -17,7 +17,7 @@ public class FMCRegularExpression : ScriptableObject
 
     public static void CacheAllInstances()
     {
-        instances = Resources.LoadAll<FMCRegularExpression>("Self Load\\FMC Regular Expressions\\Regular Expressions");
+        instances = Resources.LoadAll<FMCRegularExpression>("Self Load/FMC Regular Expressions/Regular Expressions");
         Debug.Log($"Cached {instances.Length} FMC regular expression scriptables.");
     }
 

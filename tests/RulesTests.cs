@@ -1,5 +1,7 @@
 using System.Linq;
 using Code.SOLNETIA_Code.Flight_Plan;
+using SOLNETIA.Player;
+using UnityEngine;
 using Xunit;
 
 namespace SOLNETIA.Tests
@@ -18,6 +20,48 @@ namespace SOLNETIA.Tests
             Assert.Equal(0, fl);
             Assert.Equal(0, FMCStringUtility.ConvertToCruiseInt("FL35"));
         }
+
+        [Fact]
+        public void FlightLevelIsHundredsOfFeet() => Assert.Equal(35000, FMCStringUtility.ConvertToCruiseInt("FL350"));
+
+        /// <summary>Inactive, so the engine wakes nothing: the test calls what it needs.</summary>
+        static T Inactive<T>() where T : Component
+        {
+            var go = new GameObject();
+            go.SetActive(false);
+            return go.AddComponent<T>();
+        }
+
+        [Fact]
+        public void AChannelWithNoRegexAssetReadsInvalidAndHasNoSeparators()
+        {
+            Assert.False(Inactive<FMCRegex>().CheckValidRead("M.78", FmclrButton.FmcFunc.SetCruiseMach));
+            Assert.Empty(FMCRegex.GetScopedRegexSeparationTable(FmclrButton.FmcFunc.SetCruiseMach));
+        }
+
+#pragma warning disable CS0618 // the obsolete dual validator still runs as written
+        [Fact]
+        public void DualValidatorFillsEmptySlotsAndConfirmsOnlyWhenTheLastIsFilled()
+        {
+            var dv = Inactive<FmcDualValidation>();
+            string[] Cache() => (string[])SceneKit.Get(dv, "awaitedInputs");
+            dv.Awake();
+            dv.CacheInput("98");
+            dv.CacheInput("99");                            // the default single slot: full, so the next one starts it anew
+            Assert.Equal(new[] { "99" }, Cache());
+            SceneKit.Set(dv, "maxInputCount", 2);
+            SceneKit.Set(dv, "validationFMCDataType", new[] { FMCInputProcessor.FMCDataType.Int, FMCInputProcessor.FMCDataType.Int });
+            dv.Awake();
+            SceneKit.Set(dv, "awaitedInputIndex", 1);      // the last slot
+            dv.CacheInput("15");
+            Assert.Equal(new[] { "", "15" }, Cache());
+            SceneKit.Set(dv, "awaitedInputIndex", 0);
+            dv.Awake();
+            var fragment = new FMCFragmentProcess { _inputString = "98", _fmcDataType = FMCInputProcessor.FMCDataType.Int };
+            dv._OnInputProcess(new FMCProcessedInformation { fMCProcessedinputGroups = new[] { new FMCProcessedinputGroup { processedInputs = { fragment } } } });
+            Assert.Equal(new[] { "98", "" }, Cache());       // the second is still awaited
+        }
+#pragma warning restore CS0618
 
         [Theory]
         [InlineData("0145", 105)]

@@ -90,7 +90,7 @@ public class FMCStringUtility
     {
       string nums = FL_STRING.Substring(2, 3); //"373"
       int parsedCruiseAltitude = int.Parse(nums); //373
-      return parsedCruiseAltitude * 1000;
+      return parsedCruiseAltitude * 100;
     }
     else
       return 0; //Return nothing if matching FL-type regex pattern fails.

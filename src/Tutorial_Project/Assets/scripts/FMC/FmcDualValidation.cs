@@ -101,21 +101,21 @@ public sealed class FmcDualValidation : MonoBehaviour, IFMCDataValidator
     {
         if (DualInputsFilled()) ResetDualInputsCache();
 
-        if (awaitedInputs[awaitedInputIndex] == null)
+        if (string.IsNullOrEmpty(awaitedInputs[awaitedInputIndex]))
             awaitedInputs[awaitedInputIndex] = x;
         else
-            awaitedInputs[awaitedInputIndex + 1] = x;
+            awaitedInputs[(awaitedInputIndex + 1) % maxInputCount] = x;
     }
 
     private bool DualInputsFilled()
     {
-        return awaitedInputs[awaitedInputIndex] != null && awaitedInputs[1] != null;
+        return !string.IsNullOrEmpty(awaitedInputs[awaitedInputIndex]) && !string.IsNullOrEmpty(awaitedInputs[maxInputCount - 1]);
     }
 
     private void ResetDualInputsCache()
     {
         awaitedInputs[awaitedInputIndex] = null;
-        awaitedInputs[awaitedInputIndex + 1] = null;
+        awaitedInputs[(awaitedInputIndex + 1) % maxInputCount] = null;
     }
 
     public FMCProcessedInformation GetLastSubmissionPendingProcess()
@@ -226,7 +226,7 @@ public sealed class FmcDualValidation : MonoBehaviour, IFMCDataValidator
                     awaitedInputIndex = 0;
 
 
-                if (awaitedInputs[maxInputCount - 1] != null)
+                if (!string.IsNullOrEmpty(awaitedInputs[maxInputCount - 1]))
                 {
                     var log = string.Format("Input cache full ({0}).", awaitedInputs.Length);
                     for (var i = 0; i <= maxInputCount - 1; i++)

@@ -53,7 +53,7 @@ public class FMCRegex : MonoBehaviour
     public bool CheckValidRead(string test, FmclrButton.FmcFunc _channel)
     {
         string regexString = GetChannelRegex(_channel);
-        return Regex.Match(FMCStringUtility.CleanString(test), regexString).Success;
+        return regexString != null && Regex.Match(FMCStringUtility.CleanString(test), regexString).Success;
     }
 
     private void Awake()
@@ -187,7 +187,7 @@ public class FMCRegex : MonoBehaviour
     {
         Debug.Log($"Preparing scoped regex/separator table for {channel.ToString()}...");
 
-        FMCInputProcessor.FMCDataType[] scopedDataTypes = GetSeparationDataTypesForChannel(channel);
+        FMCInputProcessor.FMCDataType[] scopedDataTypes = GetSeparationDataTypesForChannel(channel) ?? new FMCInputProcessor.FMCDataType[0];
         Debug.Log($"found {scopedDataTypes.Length} separator data types for {channel.ToString()}...");
 
         List<FMCRegexToFMCTypeTable> filterList = new List<FMCRegexToFMCTypeTable>();
