@@ -23,7 +23,7 @@ public class FMCStringUtility
       if (x.Contains("\\t")) { x = x.Replace("\\t", " "); }
     }
     if (x.Contains('<')) { x = x.Replace("<", " "); }
-    else if (x.Contains('>')) { x = x.Replace(">", " "); }
+    if (x.Contains('>')) { x = x.Replace(">", " "); }
 
     if (x.Contains("  ")) { x = x.Replace("  ", " "); };
 
@@ -37,7 +37,7 @@ public class FMCStringUtility
       Out += (item + sequencer);
     }
 
-    if (Out[Out.Length - 1] == sequencer)
+    if (Out.Length > 0 && Out[Out.Length - 1] == sequencer)
     {
       Out = Out.Remove(Out.Length - 1, 1);
     }
@@ -203,7 +203,7 @@ public class FMCStringUtility
         }
       }
     }
-    Debug.Log("String Utility Separated: " + Out[Out.Count - 1]);
+    if (Out.Count > 0) Debug.Log("String Utility Separated: " + Out[Out.Count - 1]);
     return Out.ToArray();
   }
 

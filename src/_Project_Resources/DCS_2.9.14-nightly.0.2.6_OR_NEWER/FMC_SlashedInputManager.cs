@@ -20,7 +20,7 @@ public class FMCSlashedInputManager
             string reg = FMCRegex.GetRegularExpressionForFMCData(target);
             
             if (reg == string.Empty) return original;
-            bool regMatches = System.Text.RegularExpressions.Regex.IsMatch(replacement, reg);
+            bool regMatches = System.Text.RegularExpressions.Regex.IsMatch(replacement, "^" + reg + "$");
 
             if (regMatches)
             {

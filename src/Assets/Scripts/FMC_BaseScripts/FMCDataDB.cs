@@ -29,6 +29,7 @@ public class FMCDataDB : ScriptableObject
         if(_chnl == FmclrButton.FmcFunc.None)
         {
             Debug.LogError($"Blocked pushing to 'None' channel: {val}");
+            _ignoreRegex = false;
             return;
         }
 

@@ -185,6 +185,7 @@ public class FmclrButton : FMCUIButton, IFMCClickable, IFMCButton
   protected override void OnDestroy()
   {
     base.OnDestroy();
+    Instances.Remove(this);
     FMCCameraFocus.OnFMCFocused -= OnFMCFocusListener;
     FMCCameraFocus.OnFMCFocusReset -= OnFMCFocusReset;
   }

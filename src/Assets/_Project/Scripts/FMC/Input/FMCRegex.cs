@@ -239,7 +239,7 @@ public class FMCRegex : MonoBehaviour
                 StringFMCDataPair res = new StringFMCDataPair();
                 res.rawString = st;
                 res.fmcData = typeTab.dataType;
-                res.regex = GetRegularExpressionForString(st);
+                res.regex = typeTab.regex;
                 results.Add(res);
             }
         }
