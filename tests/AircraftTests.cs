@@ -42,6 +42,26 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void AutothrottleMovesEachAllowedEngineOnceAFrameAndThrottleSpeedHoldsAtAnyFrameRate()
+        {
+            Play.Main();
+            SceneKit.Set(C<AircraftEngines>("Aircraft"), "autothrottleGlobal", true);
+            Game.Frames(1);
+            Assert.Equal(324000 + 240000 * Game.FrameTime, Engine(1).GetTargetDPM(), 0);
+            Assert.Equal(Engine(1).GetTargetDPM(), Engine(2).GetTargetDPM());
+            Engine(2).SetAutoThrottleAllowed(false);
+            Engine(2).SetTargetDPM(0);
+            try { Game.Frames(1); Assert.Equal(0, Engine(2).GetTargetDPM()); }
+            finally { Engine(2).SetAutoThrottleAllowed(true); }
+
+            Play.Main();
+            Input.Feed(KeyCode.W, true);
+            for (int i = 0; i < 60; i++) UnityEngine.Engine.Step(1 / 30f); // two seconds at 30 frames a second
+            Input.Feed(KeyCode.W, false);
+            Assert.InRange(Engine(1).GetTargetDPM(), 479000, 481000);
+        }
+
+        [Fact]
         public void GTogglesTheGear()
         {
             Play.Main(13);

@@ -12,8 +12,8 @@ public class AircraftEngines : MonoBehaviour {
 
     // returns true if any engine DPM is beyond autothrottle tolerance
     bool AnyEngineBeyondAutothrottleTolerance() {
-        engine_left.SetTargetDPM(autothrottleGlobalTargetDPM);
-        engine_right.SetTargetDPM(autothrottleGlobalTargetDPM);
+        if (engine_left.GetAutoThrottleAllowed()) engine_left.SetTargetDPM(autothrottleGlobalTargetDPM);
+        if (engine_right.GetAutoThrottleAllowed()) engine_right.SetTargetDPM(autothrottleGlobalTargetDPM);
          
         return engine_right.CurrentDPMBeyondTolerance() || engine_left.CurrentDPMBeyondTolerance();
     }
@@ -74,15 +74,13 @@ public class AircraftEngines : MonoBehaviour {
 
             if (eng.GetCurrentDPM() < eng.GetTargetDPM())
                 {
-                    AddEngineDPM(engine_left.GetDeltaDPM(), engine_left);
-                    AddEngineDPM(engine_right.GetDeltaDPM(), engine_right);
+                    AddEngineDPM(eng.GetDeltaDPM(), eng);
                     Debug.Log($"Autothrottle increasing DPMs to: {eng.GetTargetDPM()}");
                 }
             else 
             if (eng.GetCurrentDPM() > eng.GetTargetDPM())
                 {
-                    AddEngineDPM(-engine_left.GetDeltaDPM(), engine_left);
-                    AddEngineDPM(-engine_right.GetDeltaDPM(), engine_right);
+                    AddEngineDPM(-eng.GetDeltaDPM(), eng);
                     Debug.Log($"Autothrottle increasing DPMs to: {eng.GetTargetDPM()}");
                 }
             else
@@ -117,7 +115,7 @@ public class AircraftEngines : MonoBehaviour {
 
     void AddEngineDPM(float rate, AircraftEngine eng)
         {
-            eng.SetTargetDPM(eng.GetTargetDPM() + rate / 60f);
+            eng.SetTargetDPM(eng.GetTargetDPM() + rate * Time.deltaTime);
         }
 
     void RotateAllEngineFans()
