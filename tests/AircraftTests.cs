@@ -105,6 +105,15 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void BMirrorsTheViewAcrossTheAircraftWhereverItStands()
+        {
+            Play.Main();
+            Play.Find("Aircraft").transform.position = new Vector3(100, 0, 0);
+            Play.Run("press B");
+            Assert.Equal(100.55f, Play.Find("Cockpit View").transform.position.x, 3);
+        }
+
+        [Fact]
         public void SunTurnsAndLightsTheCloudsWhichScroll()
         {
             Play.Main();

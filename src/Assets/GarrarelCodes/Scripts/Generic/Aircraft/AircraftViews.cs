@@ -102,7 +102,7 @@ namespace Code.SOLNETIA_Code.AM320.General
             CheckTransitionMode();
         }
 
-        public Transform GetActiveViewTransform() => _activeViewTransform;
+        public Transform GetActiveViewTransform() => GetActiveTransform();
 
         private Vector3 GetTargetPosition()
         {
@@ -239,13 +239,13 @@ namespace Code.SOLNETIA_Code.AM320.General
         {
             if (Input.GetKeyDown(KeyCode.B))
             {
-                Vector3 pos = GetActiveTransform().position;
+                Vector3 pos = GetActiveTransform().localPosition;
                 pos.x *= -1;
 
                 Vector3 rot = GetActiveTransform().localEulerAngles;
                 rot.y *= -1;
 
-                GetActiveTransform().position = pos;
+                GetActiveTransform().localPosition = pos;
                 GetActiveTransform().localEulerAngles = rot;
             }
         }
