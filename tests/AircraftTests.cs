@@ -62,6 +62,15 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void AnA321ProfileHasItsOwnFuelCapacityAndWeights()
+        {
+            var a321 = new AircraftProfile(AircraftProfile.AircraftType.A321);
+            Assert.Equal(30030, a321.GetMaxFuel_kgs());
+            Assert.Equal((48600f, 48500f), (a321.GetDOW_KG(), a321.GetOEW_KG()));
+            Assert.Equal(24210, new AircraftProfile().GetMaxFuel_kgs());
+        }
+
+        [Fact]
         public void GTogglesTheGear()
         {
             Play.Main(13);

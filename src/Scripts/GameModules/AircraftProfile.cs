@@ -59,7 +59,7 @@
             public float GetMAC_length_m() => MAC_length_m;
             public void SetMAC_length_m(float m) { MAC_length_m = m; }
 
-            public float GetMaxFuel_kgs() => fuel_max_kgs;
+            public float GetMaxFuel_kgs() => _MAX_FUEL_KGS;
             public float GetPaxArm_m() => pax_arm_m;
             public float GetDOWArm_m() => DOW_arm_m;
             public float GetCargoArm_m() => cargo_arm_m;
@@ -93,6 +93,8 @@
                 _MTOW_KG = 93500;
                 _MLAW_KG = 77800;
                 _ZFW_KG = 69400; 
+                _DOW_KG = 48600;
+                _OEW_KG = 48500;
                 _WINGSPAN_m = 34.1f;
                 _LENGTH_m = 44.51f;
                 _HEIGHT_m = 11.76f;
