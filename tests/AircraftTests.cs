@@ -144,6 +144,10 @@ namespace SOLNETIA.Tests
             SceneKit.Set(C<Sun>("Sun"), "dynamicIntensity", false);
             Play.Run("wait 0.1");
             Assert.Equal(1.5f, C<Light>("Sun").intensity);
+            SceneKit.Set(C<EnvironmentalTexAmbientLighting>("Clouds"), "lerpRate", 0.5f); // half way to the night colour at most
+            sun.rotation = Quaternion.Euler(30, 0, 0);
+            Play.Run("wait 0.01");
+            Assert.Equal(0.75f, clouds.color.r, 2);
         }
 
         [Fact]

@@ -51,7 +51,7 @@ public class EnvironmentalTexAmbientLighting : MonoBehaviour
             dayCLoudColor.a = 1f;
             
             float nightCloudColImpact = 1 - (dot > 0 ? dot : 0);
-            Color col = Color.Lerp(GetColor("day"), GetColor("night"), lerpRate * 1f - Mathf.Clamp01(dot));
+            Color col = Color.Lerp(GetColor("day"), GetColor("night"), lerpRate * (1f - Mathf.Clamp01(dot)));
 
             SetAmbientColor(col);
         }
