@@ -6,7 +6,7 @@ public class UIMenuButtonsManager : MonoBehaviour
     [SerializeField] private Canvas canvas;
     public static UIMenuButtonsManager Instance;
 
-    private void Start()
+    private void Awake()
     {
         Instance = this;
         canvas = GetComponent<Canvas>();

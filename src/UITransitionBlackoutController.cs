@@ -64,7 +64,7 @@ public class UITransitionBlackoutController : MonoBehaviour
         loadingImage.fillAmount = c.a;
         CheckTransitionFinished();
 
-        if (Input.GetKey(KeyCode.F1))
+        if (Input.GetKeyDown(KeyCode.F1) && canvasHistory.Count > 1)
         {
             SetTargetCanvas(canvasHistory[canvasHistory.Count - 1], canvasHistory[canvasHistory.Count - 2]);
 

@@ -48,9 +48,16 @@ namespace SOLNETIA.Tests
             Assert.InRange(Padding("Checklist Crossed Items"), 11, 99);
             Assert.True(Padding("Checklist Box") < 30);
             Assert.False(On("Menu Buttons Canvas"));
+            int completed = 0;
+            System.Action<UIChecklistEffect.ChecklistUpdateMode> count = m => completed += m == UIChecklistEffect.ChecklistUpdateMode.Complete ? 1 : 0;
+            UIChecklistEffect.OnChecklistStateChange += count;
             Play.Run("wait 0.5");
-            Assert.Equal(0, Padding("Checklist Crossed Items"));
+            Assert.Equal(11, Padding("Checklist Crossed Items"));
             Assert.True(On("Menu Buttons Canvas"));
+            Play.Run("wait 0.5\npress DownArrow\npress UpArrow"); // the read stops at its last item: one item unticked is one remaining
+            UIChecklistEffect.OnChecklistStateChange -= count;
+            Assert.Equal(1, completed);
+            Assert.Equal(1, SceneKit.Get(C<UIChecklistEffect>("Takeoff Checklist"), "itemsRemaining"));
             Play.Run("press V");
             Assert.False(On("Menu Buttons Canvas"));
             Play.Run("wait 1\npress F2\nwait 0.1\npress F2\nwait 0.3");
@@ -65,6 +72,19 @@ namespace SOLNETIA.Tests
             Assert.True(On("Cabin View 2") && !On("Cabin View 1"));
             Play.Run("press F1\nwait 1");
             Assert.True(On("Cabin View 1") && !On("Cabin View 2"));
+            bool open = C<UIChecklistEffect>("Takeoff Checklist").Get_CL_Opened();
+            Play.Run("press V\nwait 1\npress F1 0.05\nwait 1"); // held four frames, it goes back once
+            Assert.True(On("Cabin View 1") && !On("Cabin View 2"));
+            Assert.Equal(open, C<UIChecklistEffect>("Takeoff Checklist").Get_CL_Opened());
+        }
+
+        [Fact]
+        public void TheLaunchScreenHidesTheMenuButtonsWhicheverStartsFirst()
+        {
+            Engine.ExecutionOrder[typeof(UISplashScreenCanvas)] = -2; // the splash's Start before the menu buttons' manager's
+            try { Play.Main(); }
+            finally { Engine.ExecutionOrder.Remove(typeof(UISplashScreenCanvas)); }
+            Assert.False(On("Menu Buttons Canvas"));
         }
 
         [Fact]

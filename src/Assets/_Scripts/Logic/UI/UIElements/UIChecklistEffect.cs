@@ -81,6 +81,7 @@ public class UIChecklistEffect : MonoBehaviour
     /// </summary>
     protected virtual void TickNextItem()
     {
+        if (itemsRemaining <= 0) return;
         Append_CL_Item_Padding(-(11));
         AppendItemsRemaining(-1);
         ScheduleNextTick(itemReadInterval, true);
