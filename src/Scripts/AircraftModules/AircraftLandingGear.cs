@@ -30,7 +30,7 @@ public class AircraftLandingGear : MonoBehaviour
 
         void SetGearPosition(bool x)
             {
-                if(Time.time > nextLandingGearAvilableAction)
+                if(Time.time >= nextLandingGearAvilableAction)
                     {
                         gearDown = x;
                         UpdateAnimator();

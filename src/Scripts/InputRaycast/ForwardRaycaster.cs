@@ -22,6 +22,8 @@ public class ForwardRaycaster : MonoBehaviour
             {
                 // Adjust the raycast start point if needed
                 bool hadSuccess = Physics.Raycast(Camera.main.transform.position, transform.forward, out hit);
+                _localRaycastedScript = null; // no target unless this ray hits one
+                if(overrideGlobalTarget) globalRaycastedScript = null;
                 if (hadSuccess) 
                     {
                         _scannedObject = hit.transform.gameObject; // target object + scripts container
