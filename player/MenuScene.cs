@@ -14,9 +14,6 @@ namespace SOLNETIA.Player
     {
         public static void Build()
         {
-            // Unity's script execution order: the menu buttons' manager takes its Instance (in Start) before the splash's Start asks for it.
-            Engine.ExecutionOrder[typeof(UIMenuButtonsManager)] = -1;
-
             Add<MainMenuStateManager>(Obj("Main Menu State"));
             Add<Starter>(Obj("Starter"));
             Add<DontDestroyOnLoad>(Add<GameManager>(Obj("Game Manager")).gameObject);
