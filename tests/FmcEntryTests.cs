@@ -84,6 +84,18 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void WithoutAirportsCoRouteAndAlternateAreEmptyAndThreeSwappedAirportsKeepTheThird()
+        {
+            InitA();
+            Assert.Equal("NULLNULL00", new CompanyRoute().GetCoRouteID());
+            Assert.Null(Plan.GetAlternateAirportICAO());
+            var request = new FMCQueryRequest(Plan, FMCQuerySettings.GetAirportsInputSettings(), new[] { "OEJN", "OERK", "HECA" });
+            Plan.OnFMCDataInputQuerySuccess(new FMCQueryResult(request, FMCQueryResult.FMCQueryResultEnum.Success,
+                new[] { "OERK", "OEJN", "HECA" }.Select(AirportsDB.GetAirport).ToArray())); // found in another order
+            Assert.Equal(("OEJN", "OERK", "HECA"), (Plan.GetDepartureAirportICAO(), Plan.GetArrivalAirportICAO(), Plan.GetAlternateAirportICAO()));
+        }
+
+        [Fact]
         public void CoRouteMatchingFromToIsShownElseInvalid()
         {
             FromTo();

@@ -27,9 +27,9 @@ public class CompanyRoute
         {
             var flightPlanRoute = GlobalFlightData.Instance._flightplanProfile.GetRoute();
             _CoRouteDepartureAirport = AirportsDB.GetAirport(flightPlanRoute.GetOriginData().GetSelectedAirport()
-                .GetAirportJS().ident);
+                .GetAirportJS()?.ident ?? "");
             _CoRouteArrivalAirport = AirportsDB.GetAirport(flightPlanRoute.GetDestinationData().GetSelectedAirport()
-                .GetAirportJS().ident);
+                .GetAirportJS()?.ident ?? "");
         }
         if (CorruptedData())
         {

@@ -24,7 +24,7 @@ public class FMCFlightplan : MonoBehaviour, IFMCQuerier
 
     public string GetAlternateAirportICAO()
     {
-        return GetRoute().GetAlternateFlightplanData().GetSelectedAirport().GetAirportJS().ident;
+        return GetRoute().GetAlternateFlightplanData().GetSelectedAirport().GetAirportJS()?.ident;
     }
 
     public static event Action<string[]> OnFMCWrite_DEPARR;
@@ -108,7 +108,7 @@ public class FMCFlightplan : MonoBehaviour, IFMCQuerier
 
         if (isFirstAirport2Input)
         {
-            fmcQueriedAirports = new[] { fmcQueriedAirports[1], fmcQueriedAirports[0]};
+            (fmcQueriedAirports[0], fmcQueriedAirports[1]) = (fmcQueriedAirports[1], fmcQueriedAirports[0]);
             //If ident was swapped, reverse the order of the airports in the DEP/ARR array.
             Debug.Log($"Cleared a DEP/ARR swap bug. Dep is now: " +
                       $"{fmcQueriedAirports[0].ident}, Arr is now: {fmcQueriedAirports[1].ident}");
