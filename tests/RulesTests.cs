@@ -156,6 +156,30 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void RouteWithoutADestinationWaypointIsInvalidAndClearsWhole()
+        {
+            var route = new FlightplanRoute();
+            Assert.Equal("", route.GetDestinationData().GetDataName());
+            foreach (var (data, icao) in new OriginFlightplanData[] { route.GetOriginData(), route.GetDestinationData(), route.GetAlternateFlightplanData() }.Zip(new[] { "OEJN", "OERK", "HECA" }))
+                data.SetSelectedAirport(Airport(icao));
+            route.GetDestinationData().GetSelectedAirport().SetWaypoint(null);
+            Assert.False(route.ValidRouteStructure());
+            route.ClearAllData();
+            Assert.False(route.GetDestinationData().IsInitialized() || route.GetAlternateFlightplanData().IsInitialized());
+        }
+
+        [Theory]
+        [InlineData("JED", WaypointType.Vor)]
+        [InlineData("OEJN", WaypointType.Airport)]
+        [InlineData("ALDEN", WaypointType.Fix)]
+        [InlineData("AB-C", WaypointType.Undefined)]
+        public void WaypointTypedByItsNarrowestPatternElseInvalid(string name, WaypointType type)
+        {
+            Assert.Equal(type != WaypointType.Undefined, FlightplanWaypoint.CheckValidRegex(name, out WaypointType found));
+            Assert.Equal(type, found);
+        }
+
+        [Fact]
         public void OnlyRemovableWaypointsErased()
         {
             var route = new FlightplanRoute();

@@ -62,8 +62,9 @@ public class AirportSelection : IWaypointConvertable
     //Combined
     public void ClearAll()
     {
-        _Runway = null;
+        SetRunway(null);
         _airport = null;
+        UpdateWaypointFromData();
     }
     
     public FlightplanWaypoint GetWaypoint()

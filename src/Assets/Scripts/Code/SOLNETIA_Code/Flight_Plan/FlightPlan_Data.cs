@@ -149,8 +149,8 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         public bool ValidRouteStructure() {
             if(GetOriginData().IsInitialized()) {
                 var waypoints = GetCompleteRouteWaypoints();
-                Debug.Log($"VRS 0 :: {waypoints[0].GetWaypointRealName()}");
-                Debug.Log($"VRS ^1 :: {waypoints[waypoints.Length-1].GetWaypointRealName()}");
+                Debug.Log($"VRS 0 :: {waypoints[0]?.GetWaypointRealName()}");
+                Debug.Log($"VRS ^1 :: {waypoints[waypoints.Length-1]?.GetWaypointRealName()}");
                 if(waypoints.Length == 0) return false;
                 bool MINIMUM_WAYPOINTS = waypoints.Length >= 2;
                 if(!MINIMUM_WAYPOINTS) return false;
@@ -160,8 +160,8 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                     Debug.LogError("Waypoints has only 2 elements and one of them is NULL. returning INVALID route bool.");
                     return false;
                 }
-                bool ORIGIN_IS_AIRPORT = waypoints[0].GetWaypointType() == WaypointType.Airport;
-                bool DESTINATION_IS_AIRPORT = waypoints[waypoints.Length-1].GetWaypointType() == WaypointType.Airport;
+                bool ORIGIN_IS_AIRPORT = waypoints[0]?.GetWaypointType() == WaypointType.Airport;
+                bool DESTINATION_IS_AIRPORT = waypoints[waypoints.Length-1]?.GetWaypointType() == WaypointType.Airport;
                 bool AIRPORT_BASED = ORIGIN_IS_AIRPORT && DESTINATION_IS_AIRPORT;
                 Debug.Log($"Valid route structure: {AIRPORT_BASED}");
                 return AIRPORT_BASED;
@@ -180,6 +180,8 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
         public void ClearAllData() {
             GetOriginData().ClearAllData();
+            GetDestinationData().ClearAllData();
+            GetAlternateFlightplanData().ClearAllData();
             GetDepartureProcedureData().ClearAllData();
             GetArrivalProcedureData().ClearAllData();
             GetEnrouteData().ClearAllData();
@@ -289,19 +291,19 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
         public static bool CheckDiscontinuityLine(string line) => line.ToLower() == GetDiscontinuityString().ToLower();
 
-        public string GetRegexForWaypointType() => WaypointTypeRegexMap[WaypointType];
+        public string GetRegexForWaypointType() => WaypointTypeRegexMap.GetValueOrDefault(WaypointType, WaypointTypeRegexMap[WaypointType.Undefined]);
         public static readonly Dictionary<WaypointType, string> WaypointTypeRegexMap = new Dictionary<WaypointType, string>
         {
-            { WaypointType.Custom, @"^[A-Z0-9]{1,12}$" },
-            { WaypointType.Fix, @"^[A-Z0-9]{2,5}$" },
             { WaypointType.Vor, @"^[A-Z]{3}$" },
             { WaypointType.Vordme, @"^[A-Z]{3}$" },
             { WaypointType.Vortac, @"^[A-Z]{3}$" },
             { WaypointType.Ndb, @"^[A-Z]{1,3}$" },
-            { WaypointType.Rnav, @"^[A-Z0-9]{2,12}$" },
-            { WaypointType.Intersection, @"^[A-Z0-9]{2,5}$" },
             { WaypointType.Airport, @"^[A-Z]{4}$" },
             { WaypointType.Runway, @"^(RWY)?[0-9]{2}[LCR]?$" },
+            { WaypointType.Fix, @"^[A-Z0-9]{2,5}$" },
+            { WaypointType.Intersection, @"^[A-Z0-9]{2,5}$" },
+            { WaypointType.Rnav, @"^[A-Z0-9]{2,12}$" },
+            { WaypointType.Custom, @"^[A-Z0-9]{1,12}$" },
             { WaypointType.Undefined, ".*" },
             { WaypointType.User, ".*" }
         };
@@ -320,7 +322,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             foreach (var kvp in WaypointTypeRegexMap)
             {
                 string regex = kvp.Value;
-                bool isMatch = Regex.IsMatch(input, regex);
+                bool isMatch = regex != ".*" && Regex.IsMatch(input, regex); // a catch-all pattern validates nothing
                 if (isMatch)
                 {
                     OUTPUT_KVP = kvp;
@@ -573,7 +575,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             return _selectedAirport;
         }
         public string GetDataName() {
-            string airportId = GetSelectedAirport().GetAirportJS().ident;
+            string airportId = GetSelectedAirport().GetAirportJS()?.ident;
             return airportId == null ? "" : airportId;
         }
         public void SetSelectedAirport(AirportJSON airport) {
