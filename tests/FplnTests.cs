@@ -138,6 +138,14 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void ScrolledRowsOpenTheWaypointTheyShow()
+        {
+            Fpln("AAA", "BBB", "CCC", "DDD", "EEE");
+            Play.Run("click DOWN\nclick L1");
+            Assert.Equal("| AAA <Fix DATA> 1/1 |", Title());
+        }
+
+        [Fact]
         public void ScrollBoundsFollowTheRouteLength()
         {
             Fpln("AAA", "BBB", "CCC", "DDD");

@@ -282,7 +282,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
             {
                 if (scroller != 0)
                 {
-                    ScrollWaypoints(0);
+                    scroller = 0;
                     UpdateWaypoints();
                 }
             }
@@ -506,7 +506,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
 
             input = input.ToUpper();
 
-            FmclrButton.FmclrSide offset_LRID = FmclrButton.FmclrSide.L2;
+            FmclrButton.FmclrSide offset_LRID = FmclrButton.FmclrSide.NULL; // L1 and the right keys have no row above
 
 
             switch (LRID)
@@ -632,6 +632,9 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
 
         // Waypoint 1: Header
         SetHeaderText();
+
+        // Rows are linked anew: a waypoint scrolled off the page keeps none
+        foreach (var wp in completeRoute) wp.SetFMCReader(null);
 
 
 
@@ -797,12 +800,9 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
                 return;
             }
         }
-        else
-        {
-            _slaveReaders.Add(reader);
-            reader.LockReader(this);
-            Debug.Log("Added slave reader successfully.");
-        }
+        _slaveReaders.Add(reader);
+        reader.LockReader(this);
+        Debug.Log("Added slave reader successfully.");
     }
 
     public FMCScreenUIElement[] GetLockedReaders()
