@@ -236,6 +236,17 @@ namespace SOLNETIA.Tests
             Assert.Matches($@"\| {dep} (.*\n)+\| DEST TIME DIST EFOB \|\n\| {arr} ", Screen());
         }
 
+        [Fact]
+        public void InitRequestBlockIsItsFuelsInTonnesWithinTheTanks()
+        {
+            InitA();
+            UnityEngine.Random.InitState(3);
+            Play.Run("click R2");
+            var p = Profile;
+            Assert.InRange(p.GetBlockFuel() - p.GetTrip_fuel() - p.GetAlternateFuel() - p.GetFinalFuel() - p.GetTaxiFuel(), -0.25f, 0.25f);
+            Assert.InRange(p.GetBlockFuel(), 0, GlobalFlightData.Instance._aircraftProfile._MAX_FUEL_KGS / 1000f);
+        }
+
         /// <summary>Sends a query to the airports database and gives back what it announced: the data found, or a failure.</summary>
         static (string found, bool failed) Query(FMCQuerySettings settings, string support, FMCInputProcessor.FMCDataType supportType, params string[] strings)
         {

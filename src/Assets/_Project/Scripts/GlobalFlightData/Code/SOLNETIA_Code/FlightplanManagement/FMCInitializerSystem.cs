@@ -91,28 +91,28 @@ public class FMCInitializerSystem
         int randomPaxCount = UnityEngine.Random.Range((int)(paxKgCap * 0.25f), paxKgCap);
         float randomCargoKg = UnityEngine.Random.Range((cargoKgCap * 0.25f), cargoKgCap);
 
-        // trip, alt, final fuels
-        float randomTripFuelKg = UnityEngine.Random.Range(aircraftProfile._MAX_FUEL_KGS / 8f, aircraftProfile._MAX_FUEL_KGS);
+        // trip, alt, final fuels (block = 1.65 x trip + taxi, within the tanks)
+        float randomTripFuelKg = UnityEngine.Random.Range(aircraftProfile._MAX_FUEL_KGS / 8f, (aircraftProfile._MAX_FUEL_KGS - taxi * 1000) / 1.65f);
         int randomHourVal = UnityEngine.Random.Range(1, 7);
         int randomMinVal = UnityEngine.Random.Range(0, 60);
         string finalTripFuel_Formatted = FMCStringUtility.GET_FUEL_TIME_FORMAT(randomTripFuelKg / 1000, randomHourVal, randomMinVal);
         SubmitInputAndWriteBackEnd(finalTripFuel_Formatted, FmclrButton.FmcFunc.SetTripTime);
         // alt fuel is always 50% of trip fuel
         float randomAltFuelKg = randomTripFuelKg / 2f;
-        int altFuelHourVal = randomHourVal / 2;
-        int altFuelMinVal = randomMinVal / 2;
+        int altFuelHourVal = (randomHourVal * 60 + randomMinVal) / 2 / 60;
+        int altFuelMinVal = (randomHourVal * 60 + randomMinVal) / 2 % 60;
         string finalAltFuel_Formatted = FMCStringUtility.GET_FUEL_TIME_FORMAT(randomAltFuelKg / 1000, altFuelHourVal, altFuelMinVal);
         SubmitInputAndWriteBackEnd(finalAltFuel_Formatted, FmclrButton.FmcFunc.SetAltnTime);
         // final fuel is always 10% of both trip and alt fuel
         float randomFinalFuelKg = (randomTripFuelKg + randomAltFuelKg) * 0.10f;
-        int finalFuelHourVal = altFuelHourVal / 10;
-        int finalFuelMinVal = altFuelMinVal / 10;
+        int finalFuelHourVal = (altFuelHourVal * 60 + altFuelMinVal) / 10 / 60;
+        int finalFuelMinVal = (altFuelHourVal * 60 + altFuelMinVal) / 10 % 60;
         string finalFinalFuel_Formatted = FMCStringUtility.GET_FUEL_TIME_FORMAT(randomFinalFuelKg / 1000, finalFuelHourVal, finalFuelMinVal);
         SubmitInputAndWriteBackEnd(finalFinalFuel_Formatted, FmclrButton.FmcFunc.SetFinalTime);
 
         // ** temp block fuel handling **
         // block = trip + alt + final + taxi fuels
-        float randomBlockFuelKg = randomTripFuelKg + randomAltFuelKg + randomFinalFuelKg + taxi;
+        float randomBlockFuelKg = randomTripFuelKg + randomAltFuelKg + randomFinalFuelKg + taxi * 1000;
         SubmitInputAndWriteBackEnd((randomBlockFuelKg / 1000).ToString("F2"), FmclrButton.FmcFunc.SetBlockFuel);
 
         // ** ZFW-CG handling **
