@@ -247,6 +247,27 @@ namespace SOLNETIA.Tests
             Assert.InRange(p.GetBlockFuel(), 0, GlobalFlightData.Instance._aircraftProfile._MAX_FUEL_KGS / 1000f);
         }
 
+        [Fact]
+        public void DecimalsKeepTheFmcsPointOnACommaLocale()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                InitA();
+                Play.Run("click R2\nclick NEXT PAGE");
+                Assert.Equal("INIT REQUEST COMPLETE.", Pad());
+                Assert.Matches(@"\| \d\.\d \d+\.\d/\d+\.\d \|", Screen());
+                foreach (var (text, key) in new[] { ("0.2", "L1"), ("5.2/0145", "L2"), ("1.8/0035", "L4"), ("8.5", "R2") })
+                    Enter(text, key);
+                Assert.Equal((0.2f, 5.2f, 1.8f, 8.5f), (Profile.GetTaxiFuel(), Profile.GetTrip_fuel(), Profile.GetAlternateFuel(), Profile.GetBlockFuel()));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
         /// <summary>Sends a query to the airports database and gives back what it announced: the data found, or a failure.</summary>
         static (string found, bool failed) Query(FMCQuerySettings settings, string support, FMCInputProcessor.FMCDataType supportType, params string[] strings)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Code.SOLNETIA_Code.Flight_Plan;
 using UnityEngine;
@@ -521,31 +522,31 @@ public class FlightplanProfile
                 break;
             
             case FmclrButton.FmcFunc.SetTaxiFuel:
-                SetTaxiFuel(float.Parse(input));
+                SetTaxiFuel(float.Parse(input, CultureInfo.InvariantCulture));
                 break;
             case FmclrButton.FmcFunc.SetBlockFuel:
-                SetBlockFuel(float.Parse(input));
+                SetBlockFuel(float.Parse(input, CultureInfo.InvariantCulture));
                 break;
 
             case FmclrButton.FmcFunc.SetTripTime:
-                SetTrip_fuel(float.Parse(split[0]));
+                SetTrip_fuel(float.Parse(split[0], CultureInfo.InvariantCulture));
                 Debug.Log($"Set trip fuel to {split[0]} in FP.");
                 string splitTimeString = split[1];
                 SetTripTimeMinutes(FMCStringUtility.GetMinutesFromZuluFormat(splitTimeString));
                 break;
             case FmclrButton.FmcFunc.SetZfwZfwcg:
-                float ZFW = float.Parse(split[0]);
-                float ZFWCG = float.Parse(split[1]);
+                float ZFW = float.Parse(split[0], CultureInfo.InvariantCulture);
+                float ZFWCG = float.Parse(split[1], CultureInfo.InvariantCulture);
                 SetZeroFuelWeight(ZFW);
                 SetZeroFuelWeightCG(ZFWCG);
                 dataName = $"Set ZFW to {ZFW} and ZFWCG to {ZFWCG}";
                 break;
             case FmclrButton.FmcFunc.SetAltnTime:
                 SetAlternateTimeMinutes(FMCStringUtility.GetMinutesFromZuluFormat(split[1]));
-                SetAlternateFuel(float.Parse(split[0]));
+                SetAlternateFuel(float.Parse(split[0], CultureInfo.InvariantCulture));
                 break;
             case FmclrButton.FmcFunc.SetFinalTime:
-                SetFinalFuel(float.Parse(split[0]));
+                SetFinalFuel(float.Parse(split[0], CultureInfo.InvariantCulture));
                 SetFinalTimeMinutes(FMCStringUtility.GetMinutesFromZuluFormat(split[1]));
                 break;
         }

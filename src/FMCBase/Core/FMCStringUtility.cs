@@ -100,7 +100,7 @@ public class FMCStringUtility
   {
     THS = Regex.Match(input, FMCRegex._THSRegex).Value;
     Flap = int.Parse(input.Replace("/" + THS, string.Empty));
-    TRIM = float.Parse(Regex.Match(THS, FMCRegex._floatRegex).Value);
+    TRIM = float.Parse(Regex.Match(THS, FMCRegex._floatRegex).Value, System.Globalization.CultureInfo.InvariantCulture);
     int negFactor = (THS.Contains("DN") ? -1 : 1);
     TRIM *= negFactor;
     Debug.Log(string.Format("Extracted flaps:({0}) & THS: {1} & TRIM: {2} from parameter {3}.", Flap, THS, TRIM, input));
@@ -172,7 +172,7 @@ public class FMCStringUtility
     {
       min = "0" + min;
     }
-    string formatted = FUEL.ToString("F1") + "/" + hour + min;
+    string formatted = FUEL.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + "/" + hour + min;
     return formatted;
   }
 

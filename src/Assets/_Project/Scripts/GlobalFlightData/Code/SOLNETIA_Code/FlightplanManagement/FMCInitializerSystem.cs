@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Code.SOLNETIA_Code.Flight_Plan;
 using UnityEngine;
@@ -77,13 +78,13 @@ public class FMCInitializerSystem
         int flaps = UnityEngine.Random.Range(1, 3);
         float trim = UnityEngine.Random.Range(-1.5f, 1.5f);
         string flapsTrim = $"{flaps}";
-        flapsTrim += "/" + (trim > 0 ? "UP" : "DN") + Mathf.Abs(trim).ToString("F1");
+        flapsTrim += "/" + (trim > 0 ? "UP" : "DN") + Mathf.Abs(trim).ToString("F1", CultureInfo.InvariantCulture);
         Debug.Log($"XYW {flapsTrim}");
         SubmitInputAndWriteBackEnd(flapsTrim, FmclrButton.FmcFunc.SetFlapsThs);
         SubmitInputAndWriteBackEnd("TST", FmclrButton.FmcFunc.SetDepSidTrans);
         // taxi
         float taxi = UnityEngine.Random.Range(0.8f, 5f);
-        SubmitInputAndWriteBackEnd(taxi.ToString("F1"), FmclrButton.FmcFunc.SetTaxiFuel);
+        SubmitInputAndWriteBackEnd(taxi.ToString("F1", CultureInfo.InvariantCulture), FmclrButton.FmcFunc.SetTaxiFuel);
 
         // passengers and cargo
         int paxKgCap = GlobalFlightData.Instance._aircraftProfile._PAX_CAP;
@@ -113,7 +114,7 @@ public class FMCInitializerSystem
         // ** temp block fuel handling **
         // block = trip + alt + final + taxi fuels
         float randomBlockFuelKg = randomTripFuelKg + randomAltFuelKg + randomFinalFuelKg + taxi * 1000;
-        SubmitInputAndWriteBackEnd((randomBlockFuelKg / 1000).ToString("F2"), FmclrButton.FmcFunc.SetBlockFuel);
+        SubmitInputAndWriteBackEnd((randomBlockFuelKg / 1000).ToString("F2", CultureInfo.InvariantCulture), FmclrButton.FmcFunc.SetBlockFuel);
 
         // ** ZFW-CG handling **
         GlobalFlightData.Instance._flightplanProfile.SetPaxCount(randomPaxCount);
@@ -121,7 +122,7 @@ public class FMCInitializerSystem
         float ZFW_metric_tons = (WeightAndBalance.CalculateZfw(flightplanProfile, aircraftProfile)) / 1000f;
         float ZFW_cg_maf = WeightAndBalance.CalculateZFWCG(aircraftProfile, flightplanProfile);
         // combine ZFW and ZFW-CG values
-        string ZFW_ZFWCG = ZFW_metric_tons.ToString("F1") + "/" + ZFW_cg_maf.ToString("F1");
+        string ZFW_ZFWCG = ZFW_metric_tons.ToString("F1", CultureInfo.InvariantCulture) + "/" + ZFW_cg_maf.ToString("F1", CultureInfo.InvariantCulture);
         SubmitInputAndWriteBackEnd(ZFW_ZFWCG, FmclrButton.FmcFunc.SetZfwZfwcg);
 
         // clear keypad buffer at the end always
