@@ -131,6 +131,21 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void PoweredOffFmcStaysOffTillTheStartButtonLaunchesItAgain()
+        {
+            Play.Main();
+            FMCStarter.PowerOffFMC();
+            Play.Run("wait 1");
+            Assert.False(FMCStarter.GetFMCReady());
+            Play.Run("click Start Button\nwait 1");
+            Assert.True(FMCStarter.GetFMCReady());
+            Assert.Contains("brightness 1.0 main canvas", Screen());
+            // The pause screen's Main Menu reloads the scene, powering the FMC off: Start launches it again.
+            Play.Run("press Escape\nclick Main Menu Button\nwait 1\nclick Start Button");
+            Assert.Contains("brightness 1.0", Screen());
+        }
+
+        [Fact]
         public void NavaidCheckAtStartFindsJdwAtOejn()
         {
             lock (log) log.Clear();

@@ -163,6 +163,8 @@ public class FMCStarter : MonoBehaviour
     public static void PowerOffFMC()
     {
         FMCDataLoader.ResetFMCData();
+        // Off until a new launch sequence has cached again.
+        instance._airportscached = instance._runwaysCached = initiatedStartup = false;
         SetFMCState(StarterState.ColdAndDark);
     }
 
