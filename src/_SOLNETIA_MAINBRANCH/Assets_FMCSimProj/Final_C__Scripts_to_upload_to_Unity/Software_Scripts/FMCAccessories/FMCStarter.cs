@@ -105,7 +105,7 @@ public class FMCStarter : MonoBehaviour
         _airportscached = true;
         CheckCachingComplete();
 
-        _loadingString = "Caching Runways...";
+        _loadingString = _runwaysCached ? "Starting FMC..." : "Caching Runways...";
     }
 
     /// <summary>
@@ -118,7 +118,7 @@ public class FMCStarter : MonoBehaviour
         _runwaysCached = true;
         CheckCachingComplete();
 
-        _loadingString = "Caching Airports...";
+        _loadingString = _airportscached ? "Starting FMC..." : "Caching Airports...";
     }
 
     /// <summary>
@@ -128,7 +128,6 @@ public class FMCStarter : MonoBehaviour
     {
         if (_airportscached && _runwaysCached)
         {
-            OnFMCReady?.Invoke();
             return true;
         }
         return false;
