@@ -153,4 +153,23 @@ namespace SOLNETIA.Tests
             Assert.True(Logged("SUCCESS: NAVAID Search for: \nNAVAID: JDW \nAIRPORT: OEJN"));
         }
     }
+
+    /// <summary>FMC start cases that enter a route: the saved values are put back after each.</summary>
+    public class FmcStartRouteTests : FmcTest
+    {
+        [Fact]
+        public void ARefreshKeepsThePreviousPageAnInsertedWaypointGoesBackTo()
+        {
+            Play.Main();
+            FMCDataElement fromTo = FMCDataRelay.GetFmcDataElement(FmclrButton.FmcFunc.SetDepartureArrival);
+            fromTo.dataValue = fromTo.resetValue;
+            Play.Run("click BRT\nclick INIT");
+            Play.Type("OEJN/OERK");
+            Play.Run("click R1\nclick F-PLN\nclick L1\nclick CLR\nclick CLR\nclick R2"); // erasing a row refreshes the page
+            Play.Type("JDW");
+            Play.Run("click R3");
+            Assert.Contains("| F-PLN 1/1 |", Play.Screen());
+            Assert.Contains("| JDW ", Play.Screen());
+        }
+    }
 }

@@ -37,7 +37,7 @@ public class FMCController : MonoBehaviour
     public void LoadFMCPage(FMCPage _p, bool loadSaved = true)
     {
         if (_p == null) return;
-        previousPage = currentPage;
+        if (_p != currentPage) previousPage = currentPage; // a refresh keeps the previous page
         currentPage = _p;
         FMCPageManager.instance.LoadFMCPage(FMCScreenRenderer.Instance, _p);
         if (loadSaved) FMCDataLoader.LoadRecentPageInfo();
