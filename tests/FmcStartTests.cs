@@ -146,6 +146,17 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void MessagesOnTheScratchpadAreNoUserContent()
+        {
+            Lit();
+            Play.Run("click F-PLN");
+            Assert.Contains("| NO F-PLN FOUND. |", Screen());
+            Assert.False(FMCScreenRenderer.GetKeypadHasUserContent());
+            Play.Run("click A");
+            Assert.True(FMCScreenRenderer.GetKeypadHasUserContent());
+        }
+
+        [Fact]
         public void NavaidCheckAtStartFindsJdwAtOejn()
         {
             lock (log) log.Clear();

@@ -189,6 +189,7 @@ public class FMCScreenRenderer : MonoBehaviour
         string er_ = er.ToUpper();
         SetKeypad(er_);
         FMCDeletionSystem.SetDeletionMode(FMCDeletionSystem.NormalModeDeletionTarget.ENTIRE);
+        isDisplayingError = true;
         Debug.LogError("FMC: "+er_);
     }
     public void ThrowFMCMessage(string er)
@@ -196,6 +197,7 @@ public class FMCScreenRenderer : MonoBehaviour
         string er_ = er.ToUpper();
         SetKeypad(er_);
         FMCDeletionSystem.SetDeletionMode(FMCDeletionSystem.NormalModeDeletionTarget.ENTIRE);
+        isDisplayingError = true;
         Debug.Log("FMC: "+er_);
     }
     static bool isDisplayingError = false;
