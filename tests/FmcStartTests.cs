@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using Code.SOLNETIA_Code.FMC.FMC_Code.Core.Generic__FMC_;
 using SOLNETIA.Player;
 using TMPro;
 using UnityEngine;
@@ -154,6 +155,30 @@ namespace SOLNETIA.Tests
             Assert.False(FMCScreenRenderer.GetKeypadHasUserContent());
             Play.Run("click A");
             Assert.True(FMCScreenRenderer.GetKeypadHasUserContent());
+        }
+
+        /// <summary>A lock author that grants every sub-text write and no unlocking.</summary>
+        sealed class Granting : IFmcReaderLockAuthor
+        {
+            public void LockReader(FMCScreenUIElement reader) => reader.LockReader(this);
+            public FMCScreenUIElement[] GetLockedReaders() => new FMCScreenUIElement[0];
+            public bool RequestUnlockReader(FMCScreenUIElement reader) => false;
+            public bool RequestModifyReaderSubtext(FMCScreenUIElement reader, string value) => true;
+            public string GetUnlockMessage(FMCScreenUIElement reader) => "";
+            public string GetLockMessage(FMCScreenUIElement reader) => "";
+            public int GetLockGameTime() => 0;
+        }
+
+        [Fact]
+        public void ALockedReaderTakesTheSubTextItsAuthorGrants()
+        {
+            Lit();
+            FMCScreenUIElement reader = FMCScreenRenderer.Instance.GetButtonUIReader(FmclrButton.FmclrSide.L1);
+            new Granting().LockReader(reader);
+            reader.SetSubText("GRANTED");
+            Assert.True(reader.ReaderLocked());
+            Assert.Equal("GRANTED", reader.GetSubText());
+            Assert.Contains("GRANTED", Screen());
         }
 
         [Fact]

@@ -271,8 +271,11 @@ public class FMCScreenUIElement : MonoBehaviour
         // Save change to the History.
         subInputHistory.Add(GetSubText());
 
-        // First, set generic sub-text.
+        // First, set generic sub-text (a granted request writes past the lock).
+        IFmcReaderLockAuthor author = readerLockAuthor;
+        readerLockAuthor = null;
         SetReaderText(mainText, x);
+        readerLockAuthor = author;
     }
 
     public void SetSubTextAndClearKeypad(string x)
