@@ -112,6 +112,17 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void FocusLateInTheGameHoldsOnItsTime()
+        {
+            Play.Main();
+            typeof(Time).GetProperty("time").SetValue(null, 2000f);
+            Play.Run("press " + ToolsScene.FocusKey + "\nwait 1");
+            Assert.True(FMCCameraFocus.GetFMCFocused());
+            Play.Run("rclick");
+            Assert.False(FMCCameraFocus.GetFMCFocused());
+        }
+
+        [Fact]
         public void FocusSettingsKeepTheHeightOnlyInPerspective()
         {
             var ortho = new FMCCameraFocusSettings(FMCCameraFocusSettings.CamType.Ortho, 1, new Vector3(1, 2, 3), 10);

@@ -58,6 +58,7 @@ public class FMCCameraFocus : MonoBehaviour
             ToggleFMCFocus(!_isFMCFocused);
             if (GetFMCFocused())
             {
+                focus_last_time = Time.time;
                 Vector3 ScreenToCameraVector = (_FMCScreenTransform.transform.position - _camera.transform.position);
                 OnFMCFocused?.Invoke(new FMCCameraFocusSettings(FMCCameraFocusSettings.CamType.Ortho, focus_ortho, ScreenToCameraVector, 10));
             }
