@@ -26,8 +26,8 @@ public class FMCCameraController : MonoBehaviour
     {
         m_Camera = GetComponent<Camera>();
         start_pos = transform.position;
-        start_ortho = Camera.main.orthographicSize;
-        start_fov = Camera.main.fieldOfView;
+        start_ortho = m_Camera.orthographicSize;
+        start_fov = m_Camera.fieldOfView;
 
         // Procure event subscriptions
         FMCCameraFocus.OnFMCFocused += OnFMCFocus;
