@@ -83,7 +83,8 @@ public class FMCThreadRelay : MonoBehaviour
 
         Debug.Log($"Enlisted thread {_thread.Name} with the finishing action: {_finishAction}()");
 
-        // if monitoring thread IS null, or is NOT running
+        // if monitoring thread IS null, or is NOT running (a monitor that finds no threads left nulls itself under the lock)
+        lock (_enlistedThreads)
         if(_monitoringThread==null || (_monitoringThread.ThreadState != ThreadState.Running))
         {
             _monitoringThread = new Thread(MonitorEnlistedThreads);
@@ -118,9 +119,11 @@ public class FMCThreadRelay : MonoBehaviour
     {
         Debug.Log("Started monitor thread...");
 
-        while (_enlistedThreads.Count > 0)
+        while (true)
         lock (_enlistedThreads) // * shared with the enlisting threads and the main thread
         {
+            if (_enlistedThreads.Count == 0) { _monitoringThread = null; break; }
+
             Dictionary<Thread, Action> _threads_onclosure = new Dictionary<Thread, Action>();
             List<KeyValuePair<Thread, Action>> _cleanupList = new List<KeyValuePair<Thread, Action>>();
 
@@ -196,7 +199,7 @@ public class FMCThreadRelay : MonoBehaviour
     private void Update()
     {
         if (_Debug) {
-            if (_monitoringThread.ThreadState == ThreadState.Running)
+            if (_monitoringThread?.ThreadState == ThreadState.Running)
             Debug.Log("Monitoring thread running...");
             if (_cleanedThreadName != "")
             {
