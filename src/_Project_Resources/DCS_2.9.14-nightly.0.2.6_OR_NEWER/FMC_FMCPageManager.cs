@@ -71,6 +71,7 @@ public class FMCPageManager : MonoBehaviour
     /// </summary>
     private void ResetFMC(bool resetFMCOnStart)
     {
+        if (!resetFMCOnStart) return;
         FMCScreenRenderer.Instance.maxNumberOfPagesInPage = 1;
         FMCScreenUIElement[] readers = FMCScreenRenderer.Instance.GetButtonUIReaders();
         FMCPage _FMCpage = FMCController.Instance.GetCurrentPage();
@@ -182,6 +183,7 @@ public class FMCPageManager : MonoBehaviour
                 string full = $"{bracket1.ToString()}{titleText}{bracket2.ToString()}";
                 title.text = title.text + " " + full;
             }
+            else title.text = title.text + " " + titleText;
         }
         Debug.Log("Applied FMC Page Title for " + _FMCpage.GetPageTitle() + "...");
     }
