@@ -133,7 +133,7 @@ namespace SOLNETIA.Tests
             Play.Run("click Pilot Hand Button");
             Assert.True(C<Image>("Pilot Cursor").enabled);
 
-            // The launch runs once a game run (a static flag): a new run starts with it down, as a new process would.
+            // The launch runs once till the FMC powers off (a static flag): a new run starts with it down, as a new process would.
             typeof(FMCStarter).GetField("initiatedStartup", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             bool launched = false;
             System.Action launch = () => launched = true;

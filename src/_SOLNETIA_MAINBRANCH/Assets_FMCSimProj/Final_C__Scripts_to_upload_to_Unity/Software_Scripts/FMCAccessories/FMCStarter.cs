@@ -128,6 +128,7 @@ public class FMCStarter : MonoBehaviour
     {
         if (_airportscached && _runwaysCached)
         {
+            OnFMCReady?.Invoke();
             return true;
         }
         return false;
