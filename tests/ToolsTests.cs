@@ -94,6 +94,18 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void AirportSearchOfABlankFieldShowsNotInDatabaseAndRunwaysOfOtherQueriesLeaveItsField()
+        {
+            AirportsCached();
+            Play.Run("type AirportCodeField\nclick Airport Search");
+            Assert.Equal("NOT IN DATABASE.", FMCScreenRenderer.Instance.GetKeypadText());
+            Play.Run("type AirportCodeField OEJN\nclick Airport Search");
+            var rwy = new FMCQuerySettings(FmclrButton.FmcFunc.None, FMCQuerySettings.QueryMode.Verification, FMCQuerySettings.QueryType.RWY);
+            AirportsDB.Instance.VerifyData(new FMCQueryRequest(AirportsDB.Instance, rwy, new[] { "*" }) { supportString = "OERK", supportDataType = FMCInputProcessor.FMCDataType.Airport });
+            Assert.Equal("34R / 16L / 34C / 16C / 34L / 16R", Text("Airport Runways Text"));
+        }
+
+        [Fact]
         public void FocusKeyMovesTheCameraToTheScreenInOrthographicViewAndBack()
         {
             Play.Main();

@@ -210,6 +210,7 @@ public class FMCStringUtility
   public static string GetInitialsFromICAO(string icao)
   {
     string Out = "";
+    if (icao.Length < 2) return icao;
     Out += icao[0];
     Out += icao[1];
     return Out;

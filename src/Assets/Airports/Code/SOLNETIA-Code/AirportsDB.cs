@@ -329,7 +329,7 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
             if(airportIdent == null || airportIdent.Length <= 0) continue;
             for (int j = 0; j <= _strings.Length - 1; j++)
             {
-                if (_strings.Length <= 0) continue;
+                if (_strings[j].Length <= 0) continue;
                 if (!airportIdent[0].Equals(_strings[j][0])) continue; // First index must match.
 
 

@@ -77,7 +77,7 @@ public class AirportSearchUI : FMCUIButton, IFMCClickable, IFMCQuerier
     }
 
     public void OnFMCDataInputQuerySuccess(FMCQueryResult result) {
-        bool intended = (object)result.caller != (object)this;
+        bool intended = (object)result._requestForThisResult.caller == (object)this;
         Debug.Log($"intended = {intended}");
         bool starredQuery = result._requestForThisResult.queriedStrings[0] == "*";
         Debug.Log($"starredQuery = {starredQuery}");
