@@ -106,6 +106,26 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void AirportQueryAnswersEachStringOnceInItsOrderAndRandomAirportOfAnEmptyPoolIsNone()
+        {
+            AirportsCached();
+            string found = null;
+            Action<FMCQueryResult> success = r => found = string.Join(" ", Array.ConvertAll(r._JSdataset, d => d.GetICAOIdentifier()));
+            Action<FMCQueryRequest> failure = r => found = "failed";
+            AirportsDB.OnFMCQuerySuccess += success;
+            AirportsDB.OnFMCQueryFailure += failure;
+            foreach (var (query, expected) in new[] { ("OEJN OERK", "OEJN OERK"), ("OERK OEJN", "OERK OEJN"), ("ZZZZ OEJN OERK", "failed") })
+            {
+                AirportsDB.Instance.VerifyData(new FMCQueryRequest(AirportsDB.Instance, FMCQuerySettings.GetAirportSearchSettings(), query.Split(' ')));
+                Assert.Equal(expected, found);
+            }
+            AirportsDB.OnFMCQuerySuccess -= success;
+            AirportsDB.OnFMCQueryFailure -= failure;
+            Assert.Null(AirportsDB.GetRandomAirport(new AirportJSON[0]));
+            Assert.Null(AirportsDB.GetRandomAirport(new[] { new AirportJSON { ident = "00AK" } }));
+        }
+
+        [Fact]
         public void FocusKeyMovesTheCameraToTheScreenInOrthographicViewAndBack()
         {
             Play.Main();

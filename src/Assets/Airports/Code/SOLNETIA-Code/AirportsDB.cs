@@ -78,6 +78,7 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
     public static AirportJSON GetRandomAirport(AirportJSON[] pool)
     {
         Debug.Log("Getting random airport...");
+        if (!pool.Any(a => Regex.IsMatch(a.ident.ToUpper(), FMCRegex.GetAirportRegex().ToUpper()))) return null;
 
         int randomIndex = UnityEngine.Random.Range(0, pool.Length);
         AirportJSON randomAirport = pool[randomIndex];
@@ -309,7 +310,7 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
     protected virtual void RunAirportQuery(FMCQueryRequest request, params string[] _strings)
     {
         bool foundValue = false;
-        List<AirportJSON> queriedAirports = new();
+        AirportJSON[] queriedAirports = new AirportJSON[_strings.Length];
         List<AirportJSON> searchHistory = AirportsDB._airportsSearchHistory;
         List<AirportJSON> searchSample = CategorizedAirportGroup.GetCategorizedAirportsWithInitials(_strings);
 
@@ -342,11 +343,11 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
                           $"for [{queryString}] (Length: {queryString.Length}) in world list...");
                 // Query found in world. Now add it to array.
 
-                if (airportIdent == queryString)
+                if (airportIdent == queryString && queriedAirports[j] == null)
                 {
                     lastMatchingIdentAirport = joinedSearchCollection[i];
 
-                    queriedAirports.Add(joinedSearchCollection[i]);
+                    queriedAirports[j] = joinedSearchCollection[i];
 
                     // For API-use.
                     AirportsDB._airportsSearchHistory.Add(joinedSearchCollection[i]);
@@ -354,7 +355,7 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
 
                     Debug.Log("Found " + queryString + " in world airports.");
 
-                    if (queriedAirports.Count == _strings.Length)
+                    if (!queriedAirports.Contains(null))
                     {
                         foundValue = true;
                         Debug.Log($"Fetch complete for {_strings.Length} airports.");
