@@ -182,6 +182,16 @@ namespace SOLNETIA.Tests
         }
 
         [Fact]
+        public void AirportQueryAfterCachingEndedWithNoAirportsCachesThemAgain()
+        {
+            Play.Main();
+            // As a caching that found no airports leaves it: its thread ended, the list empty.
+            typeof(AirportsDB).GetField("_worldAirports", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<AirportJSON>());
+            Play.Run("type AirportCodeField OEJN\nclick Airport Search\nwait 1");
+            Assert.Contains(AirportsDB.GetWorldAirports(), a => a.ident == "OEJN");
+        }
+
+        [Fact]
         public void NavaidCheckAtStartFindsJdwAtOejn()
         {
             lock (log) log.Clear();

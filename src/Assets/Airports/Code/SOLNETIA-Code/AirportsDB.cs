@@ -159,8 +159,6 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
             {
                 _worldAirports = wrapper.airports;
 
-                OnAirportCachingComplete?.Invoke();
-
                 Debug.Log("Cached " + _worldAirports.Count + " airports from world list.");
             }
         }else if(jsonRootFolderName == runwaysJSFolderName){
@@ -168,8 +166,6 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
             if (wrapper != null)
             {
                 _worldRunways = wrapper.Runways;
-
-                OnRunwaysCachingComplete?.Invoke();
 
                 Debug.Log("Cached " + _worldRunways.Count + " runways from world runways list.");
             }
@@ -249,9 +245,9 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
             }
             else
             {
-                if (_airportCachingThread == null || _airportCachingThread.ThreadState != ThreadState.Running)
+                if (_airportCachingThread == null || !_airportCachingThread.IsAlive)
                 {
-                    if (_airportCachingThread == null)
+                    if (_airportCachingThread == null || _airportCachingThread.ThreadState.HasFlag(ThreadState.Stopped))
                     {
                         StartCachingAirports();
                     }
@@ -273,9 +269,9 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
             }
             else
             {
-                if (_runwaysCachingThread == null || _runwaysCachingThread.ThreadState != ThreadState.Running)
+                if (_runwaysCachingThread == null || !_runwaysCachingThread.IsAlive)
                 {
-                    if (_runwaysCachingThread == null)
+                    if (_runwaysCachingThread == null || _runwaysCachingThread.ThreadState.HasFlag(ThreadState.Stopped))
                     {
                         StartCachingRunways();
                     }
