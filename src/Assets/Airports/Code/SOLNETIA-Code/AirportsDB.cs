@@ -416,6 +416,7 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
                         var __strngs = _strings.ToList();
                         __strngs.Remove(_value);
                         _strings = __strngs.ToArray();
+                        j--;
                         continue;
                     }
 
@@ -535,7 +536,7 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
             {
                 _AnnounceFMCQueryFailure(request);
             }
-            else
+            else if (starredQuery)
             {
                 Debug.Log($"Starred query found {_queriedSubseries.Count} runways for {request.supportString} in world runways.");
                 foreach (var item in _queriedSubseries)
