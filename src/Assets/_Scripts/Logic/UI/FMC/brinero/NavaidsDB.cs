@@ -12,7 +12,7 @@ public class NavaidsDB : MonoBehaviour
 {
     public static NavaidsDB Instance;
     [SerializeField] private string jsFileName = "world_navaids.json";
-    protected readonly string directory = Application.streamingAssetsPath;
+    protected string directory => Application.streamingAssetsPath;
 
     protected string GetJsonString()
     {
