@@ -29,7 +29,7 @@ public class AirlineWebDataRetriever : MonoBehaviour
     IEnumerator FetchDataCoroutine()
     {
         string url = baseWikiUrl + FMCStringUtility.CleanString(searchText.text).ToLower();
-        UnityWebRequest pageRequest = UnityWebRequest.Get(url);
+        using UnityWebRequest pageRequest = UnityWebRequest.Get(url);
         yield return pageRequest.SendWebRequest();
             
         if (pageRequest.result != UnityWebRequest.Result.Success)
@@ -80,7 +80,7 @@ public class AirlineWebDataRetriever : MonoBehaviour
         }
             
         string logoUrl = "https:" + logoMatch.Groups[1].Value;
-        UnityWebRequest textureRequest = UnityWebRequestTexture.GetTexture(logoUrl);
+        using UnityWebRequest textureRequest = UnityWebRequestTexture.GetTexture(logoUrl);
         yield return textureRequest.SendWebRequest();
             
         if (textureRequest.result != UnityWebRequest.Result.Success)
@@ -90,6 +90,11 @@ public class AirlineWebDataRetriever : MonoBehaviour
         }
             
         Texture2D texture = DownloadHandlerTexture.GetContent(textureRequest);
+        if (logoDisplay.sprite != null)
+        {
+            Destroy(logoDisplay.sprite.texture);
+            Destroy(logoDisplay.sprite);
+        }
         logoDisplay.sprite = Sprite.Create(
             texture,
             new Rect(0, 0, texture.width, texture.height),
