@@ -159,6 +159,8 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
             {
                 _worldAirports = wrapper.airports;
 
+                OnAirportCachingComplete?.Invoke();
+
                 Debug.Log("Cached " + _worldAirports.Count + " airports from world list.");
             }
         }else if(jsonRootFolderName == runwaysJSFolderName){
@@ -166,6 +168,8 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
             if (wrapper != null)
             {
                 _worldRunways = wrapper.Runways;
+
+                OnRunwaysCachingComplete?.Invoke();
 
                 Debug.Log("Cached " + _worldRunways.Count + " runways from world runways list.");
             }
