@@ -41,8 +41,8 @@ public class UIPilotCursor : UIFollowMouse
     }
 
     protected virtual void UpdateSpriteOnClick() {
-        bool b = Input.GetMouseButton(0);
-        _image.sprite = b ? _clickSprite : _hoverSprite;
+        bool pressed = Input.GetMouseButton(0);
+        _image.sprite = pressed ? _clickSprite : _hoverSprite;
     }
     protected override void TrackMouse()
     {
@@ -64,23 +64,23 @@ public class UIPilotCursor : UIFollowMouse
         }
     }
     protected virtual void OffGridAlphaUpdate() {
-        bool bX = GetMousePos2D().x > _maxPos_screen.x;
-        bool bY = GetMousePos2D().y > _maxPos_screen.y;
-        bool cX = GetMousePos2D().x < _minPos_screen.x;
-        bool cY = GetMousePos2D().y < _minPos_screen.y;
+        bool aboveMaxX = GetMousePos2D().x > _maxPos_screen.x;
+        bool aboveMaxY = GetMousePos2D().y > _maxPos_screen.y;
+        bool belowMinX = GetMousePos2D().x < _minPos_screen.x;
+        bool belowMinY = GetMousePos2D().y < _minPos_screen.y;
 
-        bool isOffGridY_and_OffGridX = bX || bY || cX || cY;
-        isOffGridY_and_OffGridX &= !FMCCameraFocus.GetFMCFocused();
+        bool offGrid = aboveMaxX || aboveMaxY || belowMinX || belowMinY;
+        offGrid &= !FMCCameraFocus.GetFMCFocused();
 
-        if(isOffGridY_and_OffGridX) {
+        if(offGrid) {
             _canvasGroup.alpha = minAlpha;
         }
         else {
             _canvasGroup.alpha = maxAlpha;
         }
-        IsOffGrid = isOffGridY_and_OffGridX;
+        IsOffGrid = offGrid;
     }
-    protected virtual void OnPilotHandToggledByQuickbar(bool t) {
-        _image.enabled = t;
+    protected virtual void OnPilotHandToggledByQuickbar(bool toggled) {
+        _image.enabled = toggled;
     }
 }
