@@ -31,10 +31,10 @@ public class AmbientAudioManager : MonoBehaviour
         audioSource.mute = state;
     }
 
-    protected virtual void ToggleAmbientAudioMute(bool y)
+    protected virtual void ToggleAmbientAudioMute(bool muted)
     {
-        ambientAudioSource.mute = y;
-        ambientAudioSource.enabled = !y;
-        image.sprite = GetSpriteForMuteState(y);
+        ambientAudioSource.mute = muted;
+        ambientAudioSource.enabled = !muted;
+        image.sprite = GetSpriteForMuteState(muted);
     }
 }
