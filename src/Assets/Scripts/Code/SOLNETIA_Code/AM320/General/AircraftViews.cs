@@ -126,7 +126,7 @@ namespace Code.SOLNETIA_Code.AM320.General
         /// </summary>
         public Transform[] GetAllViewTransforms()
         {
-            Transform[] transforms = new Transform[]
+            return new Transform[]
             {
             GetCockpitViewTransform(),
             GetFcuViewTrans(),
@@ -140,8 +140,6 @@ namespace Code.SOLNETIA_Code.AM320.General
             GetLandingGearAftView(),
             GetTailForwardViewTrans()
             };
-
-            return transforms;
         }
         #endregion
 
