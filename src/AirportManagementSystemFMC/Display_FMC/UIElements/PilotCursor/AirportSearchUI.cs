@@ -6,7 +6,7 @@ using TMPro;
 public class AirportSearchUI : FMCUIButton, IFMCClickable, IFMCQuerier
 {
     [SerializeField] private RectTransform pageRect;
-    private AirportJSON _Q;
+    private AirportJSON searchedAirport;
     [SerializeField] private TextMeshProUGUI airportCodeTextField;
     [SerializeField] private TextMeshProUGUI airportRunwaysTextField;
     [SerializeField] private TextMeshProUGUI _airportName_ICAO_IATA_Size;
@@ -15,7 +15,7 @@ public class AirportSearchUI : FMCUIButton, IFMCClickable, IFMCQuerier
     [SerializeField] private float windowLerpSpeed = 10f;
     private bool initializedBySearch = false;
     private Vector3 GetAnchPos() {
-        return (Vector3)(pageRect.anchoredPosition);
+        return pageRect.anchoredPosition;
     }
 
     protected override void Awake()
@@ -60,14 +60,14 @@ public class AirportSearchUI : FMCUIButton, IFMCClickable, IFMCQuerier
     }
 
     protected virtual void UpdateAirport() {
-        _airportName_ICAO_IATA_Size.text = _Q.name + " \t [" + _Q.ident + "/" + _Q.iata_code + "] ";
-        _airportElev_Lat_Long.text = _Q.elevation_ft + "ft. \t Lat/Long: (" + _Q.latitude_deg + "," + _Q.longitude_deg + ").";
-        _airportCont_Country_Region.text = _Q.continent + " \t " + _Q.iso_country + " \t " + _Q.iso_region;
+        _airportName_ICAO_IATA_Size.text = searchedAirport.name + " \t [" + searchedAirport.ident + "/" + searchedAirport.iata_code + "] ";
+        _airportElev_Lat_Long.text = searchedAirport.elevation_ft + "ft. \t Lat/Long: (" + searchedAirport.latitude_deg + "," + searchedAirport.longitude_deg + ").";
+        _airportCont_Country_Region.text = searchedAirport.continent + " \t " + searchedAirport.iso_country + " \t " + searchedAirport.iso_region;
 
         updateReady = false;
     }
     protected virtual void OnAirportQueryFind(AirportJSON apt) {
-        _Q = apt;
+        searchedAirport = apt;
         updateReady = true;
         initializedBySearch = true;
         UpdateAirport();
