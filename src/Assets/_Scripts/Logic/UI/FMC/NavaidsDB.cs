@@ -16,8 +16,7 @@ public class NavaidsDB : MonoBehaviour
 
     protected string GetJsonString()
     {
-        string _path = directory + @"/NAVAIDs/" + jsFileName;
-        return File.ReadAllText(_path);
+        return File.ReadAllText(directory + @"/NAVAIDs/" + jsFileName);
     }
 
     private static NavaidJS[] _navaidsDB = new NavaidJS[0];
@@ -99,9 +98,9 @@ public class NavaidsDB : MonoBehaviour
         JObject o = JObject.Parse(GetJsonString());
         Debug.Log("JObject to string: " + o.ToString());
 
-        NavaidJSWrapper myClass1 = o.ToObject<NavaidJSWrapper>();
-        Debug.Log(string.Format("NAVAIDs found = {0}", myClass1.Navaids.Count));
-        _navaidsDB = myClass1.Navaids.ToArray();
+        NavaidJSWrapper navaidsWrapper = o.ToObject<NavaidJSWrapper>();
+        Debug.Log(string.Format("NAVAIDs found = {0}", navaidsWrapper.Navaids.Count));
+        _navaidsDB = navaidsWrapper.Navaids.ToArray();
     }
     void Start()
     {
