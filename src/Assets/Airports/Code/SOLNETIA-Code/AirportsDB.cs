@@ -417,9 +417,9 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
                     if (!starredQuery && !Regex.IsMatch(_value.ToUpper(), pattern))
                     {
                         // just discard it, wrong.
-                        var __strngs = _strings.ToList();
-                        __strngs.Remove(_value);
-                        _strings = __strngs.ToArray();
+                        var stringsList = _strings.ToList();
+                        stringsList.Remove(_value);
+                        _strings = stringsList.ToArray();
                         j--;
                         continue;
                     }
@@ -569,23 +569,23 @@ public class AirportsDB : MonoBehaviour, IFMCQuerier
 
             heading_final = FMCStringUtility.CleanString((nonFormattedHeading / 10).ToString("00"));
             
-            char lastRingChar = '_';
+            char reciprocalSide = '_';
             if (rwy_ident[^1] == 'L')
             {
-                lastRingChar = 'R';
+                reciprocalSide = 'R';
             }
             else if (rwy_ident[^1] == 'R')
             {
-                lastRingChar = 'L';
+                reciprocalSide = 'L';
             }
             else if (rwy_ident[^1] == 'C')
             {
-                lastRingChar = 'C';
+                reciprocalSide = 'C';
             }
 
-            if (lastRingChar != '_')
+            if (reciprocalSide != '_')
             {
-                heading_final += lastRingChar;
+                heading_final += reciprocalSide;
             }
             Debug.Log("Reciprocal for " + rwy_ident + " is " + heading_final);
         }
