@@ -97,8 +97,7 @@ public class CategorizedAirportGroup
         {
             string icao = FMCStringUtility.CleanString(apt.ident);
 
-            bool chk = AirportsDB.CheckValidICAO(icao);
-            if (!chk) continue;
+            if (!AirportsDB.CheckValidICAO(icao)) continue;
 
             string initials = FMCStringUtility.GetInitialsFromICAO(apt.ident);
 
