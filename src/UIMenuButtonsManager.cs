@@ -31,9 +31,9 @@ public class UIMenuButtonsManager : MonoBehaviour
         { ToggleMainMenuButtonsCanvas(false); }
     }
 
-    protected virtual void ToggleMainMenuButtonsCanvas(bool x)
+    protected virtual void ToggleMainMenuButtonsCanvas(bool visible)
     {
-        canvas.enabled = x && MainMenuStateManager.Instance.State == MainMenuStateManager.MenuState.MenuScreen;
+        canvas.enabled = visible && MainMenuStateManager.Instance.State == MainMenuStateManager.MenuState.MenuScreen;
     }
         
     public void SetLaunchState()

@@ -25,9 +25,9 @@ public class UITransitionBlackoutController : MonoBehaviour
 
     [SerializeField] private UIChecklistEffect CLScript;
     
-    public void AddToHistory(Canvas c)
+    public void AddToHistory(Canvas shownCanvas)
     {
-        canvasHistory.Add(c);
+        canvasHistory.Add(shownCanvas);
     }
 
     public Canvas GetLastHistory(int offset=0)

@@ -28,11 +28,11 @@ public class AircraftLandingGear : MonoBehaviour
                 SetGearPosition(false);
             }
 
-        void SetGearPosition(bool x)
+        void SetGearPosition(bool down)
             {
                 if(Time.time >= nextLandingGearAvilableAction)
                     {
-                        gearDown = x;
+                        gearDown = down;
                         UpdateAnimator();
 
                         lastLandingGearChangeTime = Time.time;

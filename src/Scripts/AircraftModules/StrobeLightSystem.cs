@@ -33,9 +33,9 @@ public class StrobeLightSystem : MonoBehaviour
     {
     }
 
-    protected virtual void ToggleStrobeLights(bool x)
+    protected virtual void ToggleStrobeLights(bool active)
     {
-            isStrobeActive = x;
+            isStrobeActive = active;
 
             if (!isStrobeActive)
             {

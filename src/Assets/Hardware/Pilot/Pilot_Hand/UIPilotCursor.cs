@@ -50,8 +50,8 @@ public class UIPilotCursor : UIFollowMouse
         LimitPilotCursorPositionBounds();
         SetMouseVisibility(GetIsOffGrid() || !HandIsToggled());
     }
-    protected virtual void SetMouseVisibility(bool x) {
-        Cursor.visible = x;
+    protected virtual void SetMouseVisibility(bool visible) {
+        Cursor.visible = visible;
     }
     protected virtual void LimitPilotCursorPositionBounds() {
         if(!FMCCameraFocus.GetFMCFocused())

@@ -36,9 +36,9 @@ public class UIButtonDescription : MonoBehaviour
     {
         return (expand && !forcedOff);
     }
-    public void SetExpand(bool x)
+    public void SetExpand(bool expanded)
     {
-        expand = x;
+        expand = expanded;
     }
 
     public void ForceOff()
@@ -74,7 +74,7 @@ public class UIButtonDescription : MonoBehaviour
         cgroup.alpha = targetSizePixels / (sizeExpandedPixels * sizeExpandedMulti);
     }
 
-    protected virtual void ControlExpansion(bool x)
+    protected virtual void ControlExpansion(bool expanded)
     {
         targetSizePixels = Mathf.Lerp(targetSizePixels, 
             (GetExpanded())? sizeExpandedPixels * sizeExpandedMulti: sizeCollapsedPixels, lerpRate * Time.deltaTime);
@@ -120,9 +120,9 @@ public class UIButtonDescription : MonoBehaviour
             }
         }
     }
-    protected static void SetDescriptionBox(string x)
+    protected static void SetDescriptionBox(string content)
     {
-        if (instance != null) instance.GetContentTextMesh().text = x;
+        if (instance != null) instance.GetContentTextMesh().text = content;
     }
     protected static void SetDescriptionTitle(string title)
     {

@@ -36,8 +36,8 @@ public class UICanvas : MonoBehaviour
         _canvas.enabled = !_canvas.enabled;
     }
 
-    public void ToggleCanvas(bool x)
+    public void ToggleCanvas(bool visible)
     {
-        _canvas.enabled = x;
+        _canvas.enabled = visible;
     }
 }

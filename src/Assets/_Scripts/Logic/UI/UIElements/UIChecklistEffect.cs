@@ -17,9 +17,9 @@ public class UIChecklistEffect : MonoBehaviour
     private float CL_wrapper_collapsed_padding = 170, CL_Items_collapsed_padding = 110;
 
     protected bool isReadingCL = false;
-    public void Set_CL_Title(string x)
+    public void Set_CL_Title(string title)
     {
-        CL_title = x;
+        CL_title = title;
         CL_title_textMesh.text = CL_title;
     }
 
@@ -100,19 +100,19 @@ public class UIChecklistEffect : MonoBehaviour
     /// <summary>
     /// Use number to add to the remaining items.
     /// </summary>
-    protected virtual void AppendItemsRemaining(int x = -1)
+    protected virtual void AppendItemsRemaining(int count = -1)
     {
-        if (x == -9999)
+        if (count == -9999)
         {
             itemsRemaining = CL_item_count;
         }
-        else if (x == 9999)
+        else if (count == 9999)
         {
             itemsRemaining = 0;
         }
         else
         {
-            itemsRemaining += x;
+            itemsRemaining += count;
 
             if (itemsRemaining <= 0)
             {
@@ -237,7 +237,7 @@ public class UIChecklistEffect : MonoBehaviour
     /// <summary>
     /// Read the next checklist item if applicable.
     /// </summary>
-    protected virtual void AutoReadNext(bool x)
+    protected virtual void AutoReadNext(bool autoReadOn)
     {
         if(Time.time >= nextItemReadTime && autoRead)
         {
