@@ -14,7 +14,7 @@ public class FMCSlashedInputManager
             original += FMCScreenRenderer.GetUIReader(btn.fMclrSide).GetSubText();
             Debug.Log("(slashed) original = " + original);
 
-            string[] replaqueijo = FMCStringUtility.Separate(original, '/');
+            string[] segments = FMCStringUtility.Separate(original, '/');
             Debug.Log("Attempting to swap " + replacement + " into " + original);
 
             string reg = FMCRegex.GetRegularExpressionForFMCData(target);
@@ -25,23 +25,23 @@ public class FMCSlashedInputManager
             if (regMatches)
             {
                 List<int> swappables = new List<int>();
-                for (int i = 0; i < replaqueijo.Length; i++)
+                for (int i = 0; i < segments.Length; i++)
                 {
-                    if (replaqueijo[i] == string.Empty || replaqueijo[i] == "")
+                    if (segments[i] == string.Empty || segments[i] == "")
                     {
                         continue;
                     }
-                    else if (System.Text.RegularExpressions.Regex.IsMatch(replaqueijo[i], "^" + reg + "$"))
+                    else if (System.Text.RegularExpressions.Regex.IsMatch(segments[i], "^" + reg + "$"))
                     {
                         swappables.Add(i);
-                        Debug.Log("Found swappable: " + replaqueijo[i]);
+                        Debug.Log("Found swappable: " + segments[i]);
                     }
                 }
                 Debug.Log("Keypad at swap time: " + keypad);
                 if (swappables.Count == 0) return original; // No datapoints to swap to
                 if (swappables.Count == 1)
                 {
-                    replaqueijo[swappables[0]] = replacement;
+                    segments[swappables[0]] = replacement;
                 }
                 else
                 {
@@ -50,11 +50,11 @@ public class FMCSlashedInputManager
                     {
                         if (isFirst)
                         {
-                            replaqueijo[swappables[0]] = replacement;
+                            segments[swappables[0]] = replacement;
                         }
                         else
                         {
-                            replaqueijo[swappables[1]] = replacement;
+                            segments[swappables[1]] = replacement;
                         }
                     }
                     catch
@@ -72,12 +72,12 @@ public class FMCSlashedInputManager
             }
             
             string res = "";
-            int s = replaqueijo.Length-1;
-            for (int i = 0; i <= replaqueijo.Length-1; i++)
+            int separatorsLeft = segments.Length-1;
+            for (int i = 0; i <= segments.Length-1; i++)
             {
-                string _s = s > 0 ? "/" : "";
-                res += replaqueijo[i] + _s;
-                if (s > 0) s--;
+                string separator = separatorsLeft > 0 ? "/" : "";
+                res += segments[i] + separator;
+                if (separatorsLeft > 0) separatorsLeft--;
             }
 
             Debug.Log("Swapped string is: "+res);
