@@ -162,15 +162,15 @@ public class FMCInputManager : MonoBehaviour
         input = input.Replace("/", string.Empty);
         input = FMCStringUtility.CleanString(input);
         Debug.Log("Removed slash: " + input);
-        string altinp = FMCSlashedInputManager.FMCLRSwap(_btn, FMCRegex.GetFmcDataTypeForString(input), input, 0);
-        if (altinp == FMCScreenRenderer.Instance.GetButtonUIReader(_btn.fMclrSide).GetSubText())
+        string swappedInput = FMCSlashedInputManager.FMCLRSwap(_btn, FMCRegex.GetFmcDataTypeForString(input), input, 0);
+        if (swappedInput == FMCScreenRenderer.Instance.GetButtonUIReader(_btn.fMclrSide).GetSubText())
         {
             FMCScreenRenderer.Instance.ThrowFMCError("Invalid Input.");
             return;
         }
         else
         {
-            FMCScreenRenderer.Instance.SetKeypad(altinp);
+            FMCScreenRenderer.Instance.SetKeypad(swappedInput);
             _btn.PerformClick();
             Debug.Log("Detected slash mode.");
         }
