@@ -222,8 +222,8 @@ public class FmclrButton : FMCUIButton, IFMCClickable, IFMCButton
       HandleSpecialCases();
 
       FMCScreenUIElement uiReader = FMCScreenRenderer.GetUIReader(this.fMclrSide);
-      string lrMainText = uiReader.GetSubText();
-      bool selfMatch = keypadText == lrMainText;
+      string lrSubText = uiReader.GetSubText();
+      bool selfMatch = keypadText == lrSubText;
 
       if (selfMatch)
       {
