@@ -38,9 +38,9 @@ public class FMCUIButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
         return buttonDescription;
     }
 
-    public void SetButtonDescription(string x)
+    public void SetButtonDescription(string description)
     {
-        buttonDescription = x;
+        buttonDescription = description;
     }
     #endregion
 
@@ -91,9 +91,9 @@ public class FMCUIButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
         if (!passiveButton && useDescriptionUI) ConfigureDescriptionBoxUI(highlighted);
     }
 
-    protected virtual void ConfigureDescriptionBoxUI(bool x)
+    protected virtual void ConfigureDescriptionBoxUI(bool expand)
     {
-        if (x)
+        if (expand)
         {
             UIButtonDescription.instance.GetTitleTextMesh().text = GetButtonTitle();
             UIButtonDescription.instance.GetContentTextMesh().text = GetButtonDescription();
@@ -105,6 +105,6 @@ public class FMCUIButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
             UIButtonDescription.instance.ForceOff();
         }
 
-        UIButtonDescription.instance.SetExpand(x);
+        UIButtonDescription.instance.SetExpand(expand);
     }
 }
