@@ -15,19 +15,19 @@ public class FMCStringUtility
 
     return input.Trim().Replace("\u200B", "");
   }
-  public static string RemoveRichText(string x)
+  public static string RemoveRichText(string text)
   {
-    if (x.Contains('\\'))
+    if (text.Contains('\\'))
     {
-      if (x.Contains("\\n")) { x = x.Replace("\\n", " "); }
-      if (x.Contains("\\t")) { x = x.Replace("\\t", " "); }
+      if (text.Contains("\\n")) { text = text.Replace("\\n", " "); }
+      if (text.Contains("\\t")) { text = text.Replace("\\t", " "); }
     }
-    if (x.Contains('<')) { x = x.Replace("<", " "); }
-    if (x.Contains('>')) { x = x.Replace(">", " "); }
+    if (text.Contains('<')) { text = text.Replace("<", " "); }
+    if (text.Contains('>')) { text = text.Replace(">", " "); }
 
-    if (x.Contains("  ")) { x = x.Replace("  ", " "); };
+    if (text.Contains("  ")) { text = text.Replace("  ", " "); };
 
-    return x;
+    return text;
   }
   public static string SequenceStrings(string[] strings, char sequencer)
   {
