@@ -97,14 +97,14 @@ public sealed class FmcDualValidation : MonoBehaviour, IFMCDataValidator
         return null;
     }
 
-    public void CacheInput(string x)
+    public void CacheInput(string input)
     {
         if (DualInputsFilled()) ResetDualInputsCache();
 
         if (string.IsNullOrEmpty(awaitedInputs[awaitedInputIndex]))
-            awaitedInputs[awaitedInputIndex] = x;
+            awaitedInputs[awaitedInputIndex] = input;
         else
-            awaitedInputs[(awaitedInputIndex + 1) % maxInputCount] = x;
+            awaitedInputs[(awaitedInputIndex + 1) % maxInputCount] = input;
     }
 
     private bool DualInputsFilled()
