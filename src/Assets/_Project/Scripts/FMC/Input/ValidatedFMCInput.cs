@@ -11,10 +11,10 @@ public sealed class ValidatedFMCInput
     public FmclrButton.FmcFunc CHANNEL;
     public FMCInputProcessor.FMCDataType[] uniqueDataTypes; // cached for convenience
     public string[] inputs;
-    public ValidatedFMCInput(FmclrButton.FmcFunc _c , FMCInputProcessor.FMCDataType[] _dts, string[] _is)
+    public ValidatedFMCInput(FmclrButton.FmcFunc _channel , FMCInputProcessor.FMCDataType[] _dataTypes, string[] _inputs)
     {
-        CHANNEL = _c;
-        uniqueDataTypes = _dts;
-        inputs = _is;
+        CHANNEL = _channel;
+        uniqueDataTypes = _dataTypes;
+        inputs = _inputs;
     }
 }
