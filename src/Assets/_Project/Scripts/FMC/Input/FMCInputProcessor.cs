@@ -52,11 +52,11 @@ public class FMCInputProcessor : MonoBehaviour
         {
             FMCRegexToFMCTypeTable[] TABLE = FMCRegex.GetRegexSeparationTable;
 
-            FMCDataType[] differs = FMCRegex.GetChannelSeparators(frag.dataChannel);
+            FMCDataType[] channelSeparators = FMCRegex.GetChannelSeparators(frag.dataChannel);
             foreach (FMCRegexToFMCTypeTable element in frag.presetSeparatorsTableElements)
             {
                 string expected = "^" + element.regex + "$";
-                if (!differs.Contains(element.dataType)) continue; //We do not check for vars that are not expected on this channel.
+                if (!channelSeparators.Contains(element.dataType)) continue; //We do not check for vars that are not expected on this channel.
 
                 bool isMatch = Regex.Match(frag._fragmentString, expected).Success;
                 if (isMatch)
