@@ -50,8 +50,6 @@ public class FMCInputProcessor : MonoBehaviour
         if (_frags == null || _frags.Length == 0) return;
         foreach (FMCExtractionFragment frag in _frags)
         {
-            FMCRegexToFMCTypeTable[] TABLE = FMCRegex.GetRegexSeparationTable;
-
             FMCDataType[] channelSeparators = FMCRegex.GetChannelSeparators(frag.dataChannel);
             foreach (FMCRegexToFMCTypeTable element in frag.presetSeparatorsTableElements)
             {
@@ -205,9 +203,7 @@ public sealed class FMCProcessedInformation
 
     public FMCScreenUIElement GetFMCReader()
     {
-        FmclrButton.FmcFunc fmc = GetFMCChannel();
-
-        return FMCScreenRenderer.GetUIReader(fmc);
+        return FMCScreenRenderer.GetUIReader(GetFMCChannel());
     }
 
     public FMCProcessedinputGroup GetGroupByDataType(FMCInputProcessor.FMCDataType _t)
@@ -226,8 +222,7 @@ public sealed class FMCProcessedInformation
         //This func obtains the input at index _0 (front of the array) of the first FMCProcessedinputGroup (front of the array) that it has obtained
         FMCProcessedinputGroup group = fMCProcessedinputGroups[0];
         FMCFragmentProcess process = group.processedInputs[0];
-        string str = process._inputString;
-        return str;
+        return process._inputString;
     }
 
     public string GetImmediateString(FMCInputProcessor.FMCDataType _t)
