@@ -13,14 +13,12 @@ public class FMCDataRelay : MonoBehaviour
         FmclrButton.FmcFunc channel = currentPage.GetFMCDataChannel(LRID);
 
         //get fmc db data save
-        FMCDataElement pull = instance.GetSelectedFMCDatabase().PullDataSave(channel);
-        return pull;
+        return instance.GetSelectedFMCDatabase().PullDataSave(channel);
     }
 
     public static FMCDataElement GetFmcDataElement(FmclrButton.FmcFunc _channel)
     {
-        FMCDataElement pull = instance.GetSelectedFMCDatabase().PullDataSave(_channel);
-        return pull;
+        return instance.GetSelectedFMCDatabase().PullDataSave(_channel);
     }
 
     void Awake()
