@@ -55,8 +55,7 @@ public class FMCStringUtility
 
     try
     {
-      string jsonContent = File.ReadAllText(filePath);
-      return jsonContent;
+      return File.ReadAllText(filePath);
     }
     catch (Exception e)
     {
@@ -108,8 +107,7 @@ public class FMCStringUtility
 
   public static int MinutesToHoursMinutes(int mins, out int extraMins)
   {
-    float floatMins = (mins % 60);
-    extraMins = (int)floatMins;
+    extraMins = mins % 60;
     int wholeHrs = mins / 60;
     Debug.Log("Converted " + mins + " MINS to " + wholeHrs + " HRS " + extraMins + " MINS.");
     return wholeHrs;
@@ -172,8 +170,7 @@ public class FMCStringUtility
     {
       min = "0" + min;
     }
-    string formatted = FUEL.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + "/" + hour + min;
-    return formatted;
+    return FUEL.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + "/" + hour + min;
   }
 
   public static string[] Separate(string wholeString, char separator)
