@@ -58,7 +58,6 @@ public class FMCInputAudio : MonoBehaviour
 
     protected virtual void RandomizeClickPitch(AudioSource src)
     {
-        float pitch = UnityEngine.Random.Range(1f, 1f + Mathf.Abs(maxPitchVariation01));
-        src.pitch = pitch;
+        src.pitch = UnityEngine.Random.Range(1f, 1f + Mathf.Abs(maxPitchVariation01));
     }
 }
