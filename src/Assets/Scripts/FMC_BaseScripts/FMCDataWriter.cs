@@ -12,8 +12,7 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
     public static void WriteToFP(FmclrButton.FmcFunc channel, string val)
     {
         GlobalFlightData.Instance.GetFlightplanProfile().SetData(channel, val);
-        var DbWrite = FMCDataRelay.instance.GetSelectedFMCDatabase();
-        DbWrite.PushStringData(channel, val);
+        FMCDataRelay.instance.GetSelectedFMCDatabase().PushStringData(channel, val);
     }
 
     // Start is called before the first frame update
