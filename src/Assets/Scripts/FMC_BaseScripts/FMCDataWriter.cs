@@ -111,11 +111,11 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
                 AirportsDB.Instance.VerifyData(request);
                 break;
             case FmclrButton.FmcFunc.SetAltnCorte:
-                var rt = FMCRegex._airportRegex;
-                var cortrt = FMCRegex.coRteIdRegex;
+                var airportRegex = FMCRegex._airportRegex;
+                var coRteIdRegex = FMCRegex.coRteIdRegex;
                 var raw = _input.GetSubmittedKeypadString();
                 Debug.Log("ALTN/CO RTE raw: " + raw);
-                var matches = Regex.Matches(raw, rt);
+                var matches = Regex.Matches(raw, airportRegex);
                 var arrString = matches[0].Value.ToString();
                 Debug.Log($"ALTN/CO RTE matches: {matches.Count} Airport 1 as: \"{arrString}\"");
                 Debug.Log($"ALTN/CO RTE matches: {matches.Count} Airport 2 as: \"{matches[1].Value}\"");
@@ -127,7 +127,7 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
                 foreach (var sa in arr)
                     Debug.Log("Sorted CO RTE airport string: " + sa);
 
-                matches = Regex.Matches(raw, cortrt);
+                matches = Regex.Matches(raw, coRteIdRegex);
                 var cortString = matches[0].Value.ToString();
                 Debug.Log($"ALTN/CO RTE matches: {matches.Count} ID(s) as: \"{cortString}\"");
                 var Airportsettings = new FMCQuerySettings(_input.GetFMCChannel(), FMCQuerySettings.QueryMode.Input,
