@@ -116,7 +116,7 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
                 var raw = _input.GetSubmittedKeypadString();
                 Debug.Log("ALTN/CO RTE raw: " + raw);
                 var matches = Regex.Matches(raw, airportRegex);
-                var arrString = matches[0].Value.ToString();
+                var arrString = matches[0].Value;
                 Debug.Log($"ALTN/CO RTE matches: {matches.Count} Airport 1 as: \"{arrString}\"");
                 Debug.Log($"ALTN/CO RTE matches: {matches.Count} Airport 2 as: \"{matches[1].Value}\"");
                 Debug.Log($"ALTN/CO RTE matches: {matches.Count} Airport 3 as: \"{matches[2].Value}\"");
@@ -128,7 +128,7 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
                     Debug.Log("Sorted CO RTE airport string: " + sa);
 
                 matches = Regex.Matches(raw, coRteIdRegex);
-                var cortString = matches[0].Value.ToString();
+                var cortString = matches[0].Value;
                 Debug.Log($"ALTN/CO RTE matches: {matches.Count} ID(s) as: \"{cortString}\"");
                 var Airportsettings = new FMCQuerySettings(_input.GetFMCChannel(), FMCQuerySettings.QueryMode.Input,
                     FMCQuerySettings.QueryType.Airport);
@@ -364,8 +364,7 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
 
 
         var matches = Regex.Matches(querySource, match1);
-        firstMatch = matches[0].Value
-            .ToString();
+        firstMatch = matches[0].Value;
 
         var raw = "";
         raw += firstMatch[2];
@@ -379,8 +378,7 @@ public class FMCDataWriter : MonoBehaviour, IFMCQuerier
         display = display.Insert(2, ",");
 
         matches = Regex.Matches(querySource, match2);
-        secondMatch = matches[0].Value
-            .ToString();
+        secondMatch = matches[0].Value;
 
 
         var raw2 = secondMatch.Substring(1);
