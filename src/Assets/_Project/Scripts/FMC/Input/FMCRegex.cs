@@ -284,8 +284,7 @@ public class FMCRegex : MonoBehaviour
     /// </summary>
     public static string GetRegularExpressionForFMCData(FMCInputProcessor.FMCDataType data)
     {
-        FMCRegexToFMCTypeTable[] regexes = GetRegexSeparationTable;
-        foreach(FMCRegexToFMCTypeTable regex in regexes)
+        foreach(FMCRegexToFMCTypeTable regex in GetRegexSeparationTable)
         {
             if(regex.dataType == data)
             {
