@@ -34,12 +34,12 @@ public class FMCController : MonoBehaviour
     private FMCPageManager pageManager;
 
     #region Fundamental Logic for Controller
-    public void LoadFMCPage(FMCPage _p, bool loadSaved = true)
+    public void LoadFMCPage(FMCPage page, bool loadSaved = true)
     {
-        if (_p == null) return;
-        if (_p != currentPage) previousPage = currentPage; // a refresh keeps the previous page
-        currentPage = _p;
-        FMCPageManager.instance.LoadFMCPage(FMCScreenRenderer.Instance, _p);
+        if (page == null) return;
+        if (page != currentPage) previousPage = currentPage; // a refresh keeps the previous page
+        currentPage = page;
+        FMCPageManager.instance.LoadFMCPage(FMCScreenRenderer.Instance, page);
         if (loadSaved) FMCDataLoader.LoadRecentPageInfo();
     }
     public void RefreshFMCPage()
