@@ -21,9 +21,9 @@ public class FMCCameraFocus : MonoBehaviour
     }
     public static event UnityAction<FMCCameraFocusSettings> OnFMCFocused;
     public static event UnityAction OnFMCFocusReset;
-    protected virtual void ToggleFMCFocus(bool i)
+    protected virtual void ToggleFMCFocus(bool focused)
     {
-        _isFMCFocused = i;
+        _isFMCFocused = focused;
     }
     protected bool FMCFocusPressed()
     {
@@ -59,8 +59,8 @@ public class FMCCameraFocus : MonoBehaviour
             if (GetFMCFocused())
             {
                 focus_last_time = Time.time;
-                Vector3 ScreenToCameraVector = (_FMCScreenTransform.transform.position - _camera.transform.position);
-                OnFMCFocused?.Invoke(new FMCCameraFocusSettings(FMCCameraFocusSettings.CamType.Ortho, focus_ortho, ScreenToCameraVector, 10));
+                Vector3 cameraToScreen = (_FMCScreenTransform.transform.position - _camera.transform.position);
+                OnFMCFocused?.Invoke(new FMCCameraFocusSettings(FMCCameraFocusSettings.CamType.Ortho, focus_ortho, cameraToScreen, 10));
             }
             else
             {
