@@ -33,9 +33,9 @@ public class FMCHintsCanvasManager : MonoBehaviour
         ToggleHintsCanvas((state == FMCAnimationController.FMCAnimationState.Floating));
     }
 
-    protected virtual void ToggleHintsCanvas(bool t)
+    protected virtual void ToggleHintsCanvas(bool visible)
     {
-        _canvas.enabled = t;
+        _canvas.enabled = visible;
     }
 
     protected virtual void SetHintsBoxText(string label, string content, UnityEngine.Events.UnityAction proceedAction = null)
