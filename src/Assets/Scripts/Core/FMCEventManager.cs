@@ -6,8 +6,8 @@ public class FMCEventManager : MonoBehaviour
 {
     public static event Action<string, string> OnInputDepartureArrivalAirports;
 
-    public static void CallOnInputDepartureArrivalAirports(string x, string y)
+    public static void CallOnInputDepartureArrivalAirports(string departure, string arrival)
     {
-        OnInputDepartureArrivalAirports?.Invoke(x, y);
+        OnInputDepartureArrivalAirports?.Invoke(departure, arrival);
     }
 }
