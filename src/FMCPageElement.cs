@@ -39,13 +39,12 @@ public class FMCPageElement : ScriptableObject
 
     public static FMCPageElement[] elements = new FMCPageElement[0];
 
-    public static void CacheAllFMCPagesElements(out FMCPageElement[] _o_cache)
+    public static void CacheAllFMCPagesElements(out FMCPageElement[] cache)
     {
         FMCPageElement[] _allCachedFMCPageElements = Resources.LoadAll<FMCPageElement>("Self Load/FMC ScriptableObjects/FMC Page Properties/");
         elements = _allCachedFMCPageElements;
-        _o_cache = _allCachedFMCPageElements;
-        string msg = $"Cached {_allCachedFMCPageElements.Length} FMC page elements total.";
-        Debug.Log(msg);
+        cache = _allCachedFMCPageElements;
+        Debug.Log($"Cached {_allCachedFMCPageElements.Length} FMC page elements total.");
     }
 
     public static FMCPageElement GetFMCPageElement(FmclrButton.FmcFunc channel)
@@ -101,9 +100,9 @@ public class FMCPageElement : ScriptableObject
     public string GetTitle()
     { return _Title; }
 
-    public void SetTitle(string x)
+    public void SetTitle(string title)
     {
-        this._Title = x;
+        this._Title = title;
     }
     public string GetEmptyString()
     { return emptyString; }
