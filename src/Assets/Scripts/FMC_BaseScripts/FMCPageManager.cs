@@ -195,17 +195,14 @@ public class FMCPageManager : MonoBehaviour
     public static void LoadRouteSelectionPage(string dep, string arr)
     {
         Debug.Log($"ROUTESEL INFO: {dep} :: {arr}"); 
-        FMCScreenRenderer r = FMCScreenRenderer.Instance;
         FMCPage routeselpage = FMCPagesCache.GetRouteSelPage();
 
         if (routeselpage != null)
         {
             routeselpage.SetPageTitle($"{dep} / {arr}");
             FMCController.Instance.LoadFMCPage(routeselpage, false);
-            string depp = dep;
-            string arrr = arr;
 
-            r.GetPageTitleText().text = depp + "/" + arrr;
+            FMCScreenRenderer.Instance.GetPageTitleText().text = dep + "/" + arr;
             FMCScreenUIElement leftone = FMCScreenRenderer.Instance.GetButtonUIReader(FmclrButton.FmclrSide.L1);
             FMCScreenUIElement lefttwo = FMCScreenRenderer.Instance.GetButtonUIReader(FmclrButton.FmclrSide.L2);
             FMCScreenUIElement leftthree = FMCScreenRenderer.Instance.GetButtonUIReader(FmclrButton.FmclrSide.L3);
@@ -213,9 +210,9 @@ public class FMCPageManager : MonoBehaviour
             FMCScreenUIElement righttwo = FMCScreenRenderer.Instance.GetButtonUIReader(FmclrButton.FmclrSide.R2);
             FMCScreenUIElement rightthree = FMCScreenRenderer.Instance.GetButtonUIReader(FmclrButton.FmclrSide.R3);
 
-            leftone.SetSubTextAndClearKeypad($"{depp}{arrr}01\t SV138");
-            lefttwo.SetSubTextAndClearKeypad($"{depp}{arrr}02\t SV42");
-            leftthree.SetSubTextAndClearKeypad($"{depp}{arrr}03\t SV26");
+            leftone.SetSubTextAndClearKeypad($"{dep}{arr}01\t SV138");
+            lefttwo.SetSubTextAndClearKeypad($"{dep}{arr}02\t SV42");
+            leftthree.SetSubTextAndClearKeypad($"{dep}{arr}03\t SV26");
 
             Debug.Log("Loaded route selection page.");
         }
