@@ -55,14 +55,11 @@ public class FMCScreenRenderer : MonoBehaviour
     public static FMCScreenUIElement GetUIReader(FmclrButton.FmcFunc _chnl)
     {
         Debug.Log("Looking for a reader with channel: " + _chnl.ToString() + "...");
-        FMCScreenUIElement[] iArray = buttonUIReaders;
-        int iLimit = iArray.Length;
-
-        bool hasReaders = iLimit != 0;
+        bool hasReaders = buttonUIReaders.Length != 0;
 
         if (hasReaders)
         {
-            foreach (FMCScreenUIElement reader in iArray)
+            foreach (FMCScreenUIElement reader in buttonUIReaders)
             {
                 if (reader.GetDataChannel() == _chnl)
                 {
@@ -82,8 +79,7 @@ public class FMCScreenRenderer : MonoBehaviour
     public string GetUIReaderRegularExpression(FMCScreenUIElement _reader)
     {
         FmclrButton.FmcFunc _chnl = GetUIReaderDataChannel(_reader.ButtonLRSide);
-        string _result = FMCRegex.instance.GetChannelRegex(_chnl);
-        return _result;
+        return FMCRegex.instance.GetChannelRegex(_chnl);
     }
     public FMCScreenUIElement[] GetButtonUIReaders()
     {
@@ -100,11 +96,11 @@ public class FMCScreenRenderer : MonoBehaviour
         }
         return null;
     }
-    public FMCScreenUIElement GetButtonUIReader(FmclrButton.FmcFunc CH)
+    public FMCScreenUIElement GetButtonUIReader(FmclrButton.FmcFunc channel)
     {
         foreach (FMCScreenUIElement reader in GetButtonUIReaders())
         {
-            if (reader.GetDataChannel() == CH)
+            if (reader.GetDataChannel() == channel)
             {
                 return reader;
             }
@@ -159,9 +155,9 @@ public class FMCScreenRenderer : MonoBehaviour
         return FMCStringUtility.CleanString(keypadText.text);
     }
 
-    public void AppendKeypad(string x)
+    public void AppendKeypad(string text)
     {
-        SetKeypad(keypadText.text + x);
+        SetKeypad(keypadText.text + text);
     }
     public void ClearKeypad() // AKA a type 2 error basicly
     {
@@ -169,11 +165,11 @@ public class FMCScreenRenderer : MonoBehaviour
         // Simple, systemic-fault (user error) qualification does not NEED a text reset.
         FMCDeletionSystem.SetDeletionMode(FMCDeletionSystem.NormalModeDeletionTarget.CHAR);
     }
-    public void SetKeypad(string x)
+    public void SetKeypad(string text)
     {
-        x = x.ToUpper();
+        text = text.ToUpper();
         isDisplayingError = false;
-        keypadText.text = x;   
+        keypadText.text = text;   
     }
     public void SetKeypadFont(TMP_FontAsset font)
     {
