@@ -203,7 +203,7 @@ public class FMCPage : ScriptableObject
         return protectedTitle;
     }
 
-    public void SetPageTitle(string t)
+    public void SetPageTitle(string title)
     {
         if (protectedTitle)
         {
@@ -211,7 +211,7 @@ public class FMCPage : ScriptableObject
             return;
         }
 
-        pageTitle = t;
+        pageTitle = title;
     }
 
     public TMP_FontAsset GetTitleFont()
@@ -225,23 +225,23 @@ public class FMCPage : ScriptableObject
 
     public string GetBracketsForm() { return bracketsForm; }
 
-    public void SetTitleSubtext(string x)
+    public void SetTitleSubtext(string subtext)
     {
-        titleSubtext = x;
+        titleSubtext = subtext;
     }
 
     public string GetSubText()
     {
-        bool b = titleSubtext != string.Empty;
+        bool hasSubtext = titleSubtext != string.Empty;
         string openerAndCloser = bracketsForm;
-        if (bracketedTitle && b)
+        if (bracketedTitle && hasSubtext)
         {
             openerAndCloser = openerAndCloser.Insert(1, "<color=\"" + GetTitleSubColor().ToLower() + "\">" + titleSubtext + "</color>");
             return openerAndCloser;
         }
         else
         {
-            if (b)
+            if (hasSubtext)
             {
                 return titleSubtext;
             }
@@ -281,12 +281,12 @@ public class FMCPage : ScriptableObject
         return BGSpriteColor;
     }
     
-    public void SetPageElements(FMCPageElement[] val)
+    public void SetPageElements(FMCPageElement[] elements)
     {
         List<FMCPageElement> l = new List<FMCPageElement>();
         List<FMCPageElement> r = new List<FMCPageElement>();
 
-        foreach (var pe in val)
+        foreach (var pe in elements)
         {
             if(pe.GetOwnerPage() != this)
             {
@@ -352,9 +352,9 @@ public class FMCPage : ScriptableObject
     {
         FMCPageElement[] elements = GetElementsOnLRSide(LRID);
         List<string> colors = new List<string>();
-        foreach (FMCPageElement i in elements)
+        foreach (FMCPageElement element in elements)
         {
-            colors.Add(i.GetColor());
+            colors.Add(element.GetColor());
         }
         return colors.ToArray();
     }
@@ -421,9 +421,9 @@ public class FMCPage : ScriptableObject
     {
         FMCPageElement[] elements = GetElementsOnLRSide(LRID);
         List<FMCPage> pages = new List<FMCPage>();
-        foreach (FMCPageElement c in elements)
+        foreach (FMCPageElement element in elements)
         {
-            pages.Add(c.GetSubpage());
+            pages.Add(element.GetSubpage());
         }
         return pages.ToArray();
     }
@@ -440,7 +440,6 @@ public class FMCPage : ScriptableObject
         string s = LRID.ToString();
         s = s.ToUpper();
 
-        char son = s[0];
-        return son;
+        return s[0];
     }
 }
