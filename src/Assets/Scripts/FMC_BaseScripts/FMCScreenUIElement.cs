@@ -72,11 +72,11 @@ public class FMCScreenUIElement : MonoBehaviour
     /// </summary>
     public FMCDataElement GetCorrespondingFMCSaveElement()
     {
-        FMCDataDB relay = FMCDataRelay.instance.GetSelectedFMCDatabase();
+        FMCDataDB database = FMCDataRelay.instance.GetSelectedFMCDatabase();
 
         FmclrButton.FmcFunc channel = GetDataChannel();
 
-        foreach (FMCDataElement ele in relay.GetFMCDataElements())
+        foreach (FMCDataElement ele in database.GetFMCDataElements())
         {
             if (ele._FMCDataChannel == channel) return ele;
         }
@@ -208,9 +208,9 @@ public class FMCScreenUIElement : MonoBehaviour
         }
     }
 
-    public void SetReaderFontSize(float s)
+    public void SetReaderFontSize(float size)
     {
-        FMCReaderText.fontSize = s;
+        FMCReaderText.fontSize = size;
     }
 
     public void SetReaderFont(TMP_FontAsset font)
@@ -380,8 +380,8 @@ public class FMCScreenUIElement : MonoBehaviour
     public bool HasSaveElement()
     {
         // Get all save elements in the current relay.
-        FMCDataDB relay = FMCDataRelay.instance.GetSelectedFMCDatabase();
-        FMCDataElement[] saveElements = relay.GetFMCDataElements();
+        FMCDataDB database = FMCDataRelay.instance.GetSelectedFMCDatabase();
+        FMCDataElement[] saveElements = database.GetFMCDataElements();
 
         // Get the UI's channel.
         FmclrButton.FmcFunc data_channel = GetDataChannel();
@@ -389,9 +389,9 @@ public class FMCScreenUIElement : MonoBehaviour
         bool found = false;
 
         // Check if this UI has matching channels to FMCData
-        foreach (FMCDataElement fmceo_data in saveElements)
+        foreach (FMCDataElement element in saveElements)
         {
-            if (fmceo_data._FMCDataChannel == data_channel)
+            if (element._FMCDataChannel == data_channel)
             {
                 found = true;
 
