@@ -49,9 +49,9 @@ public class FMCStarter : MonoBehaviour
         return false;
     }
 
-    public static void SetLoadingString(string t)
+    public static void SetLoadingString(string text)
     {
-        _loadingString = t;
+        _loadingString = text;
     }
 
     // </Fields>
@@ -134,9 +134,9 @@ public class FMCStarter : MonoBehaviour
         return false;
     }
 
-    protected virtual void SkipLaunchScreen(bool x)
+    protected virtual void SkipLaunchScreen(bool cachingComplete)
     {
-        if (x)
+        if (cachingComplete)
         {
             FMCScreenRenderer.Instance.GetFMCLoadingText().text = "Starting FMC...";
             SetFMCState(StarterState.Running);
