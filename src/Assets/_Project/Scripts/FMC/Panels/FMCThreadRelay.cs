@@ -10,21 +10,21 @@ public class FMCThreadRelay : MonoBehaviour
     private static bool THREADFLAG_RWY_CACHING_COMPLETE = false;
     private static bool THREADFLAG_NAVAID_CACHING_COMPLETE = false;
     private static bool THREADFLAG_FREQ_CACHING_COMPLETE = false;
-    public static void FlagAirportCachingComplete(bool x)
+    public static void FlagAirportCachingComplete(bool complete)
     {
-        THREADFLAG_APT_CACHING_COMPLETE = x;
+        THREADFLAG_APT_CACHING_COMPLETE = complete;
     }
-    public static void FlagRunwayCachingComplete(bool x)
+    public static void FlagRunwayCachingComplete(bool complete)
     {
-        THREADFLAG_RWY_CACHING_COMPLETE = x;
+        THREADFLAG_RWY_CACHING_COMPLETE = complete;
     }
-    public static void FlagNavaidCachingComplete(bool x)
+    public static void FlagNavaidCachingComplete(bool complete)
     {
-        THREADFLAG_NAVAID_CACHING_COMPLETE = x;
+        THREADFLAG_NAVAID_CACHING_COMPLETE = complete;
     }
-    public static void FlagFrequenciesCachingComplete(bool x)
+    public static void FlagFrequenciesCachingComplete(bool complete)
     {
-        THREADFLAG_FREQ_CACHING_COMPLETE = x;
+        THREADFLAG_FREQ_CACHING_COMPLETE = complete;
     }
 
     // * ensures that all caching is FALSE
@@ -33,12 +33,12 @@ public class FMCThreadRelay : MonoBehaviour
         FlagAllCachingStatesAs(false);
     }
 
-    public static void FlagAllCachingStatesAs(bool x)
+    public static void FlagAllCachingStatesAs(bool complete)
     {
-        FlagAirportCachingComplete(x);
-        FlagRunwayCachingComplete(x);
-        FlagNavaidCachingComplete(x);
-        FlagFrequenciesCachingComplete(x);
+        FlagAirportCachingComplete(complete);
+        FlagRunwayCachingComplete(complete);
+        FlagNavaidCachingComplete(complete);
+        FlagFrequenciesCachingComplete(complete);
     }
 
     public static bool GetCachingState(FMCInputProcessor.FMCDataType data)
@@ -170,8 +170,7 @@ public class FMCThreadRelay : MonoBehaviour
             // remove stopped threads
             foreach (var item in _cleanupList)
             {
-                var checkifonlist = _enlistedThreads.ContainsKey(item.Key);
-                if (checkifonlist)
+                if (_enlistedThreads.ContainsKey(item.Key))
                 {
                     _enlistedThreads.Remove(item.Key);
                     _cleanedThreadName = item.Key.Name;
