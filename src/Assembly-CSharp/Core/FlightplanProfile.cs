@@ -476,10 +476,10 @@ public class FlightplanProfile
             
             case FmclrButton.FmcFunc.SetCoRoute: //Used only in adverse circumstances. Try not to use this.
                 
-                string stone = input.Insert(4, "/");
-                string[] stwo = FMCStringUtility.Separate(stone, '/');
-                AirportJSON departureAirportInput = AirportsDB.GetAirport(stwo[0]);
-                AirportJSON arrivalAirportInput = AirportsDB.GetAirport(stwo[1].Substring(0, 4));
+                string slashedInput = input.Insert(4, "/");
+                string[] coRouteParts = FMCStringUtility.Separate(slashedInput, '/');
+                AirportJSON departureAirportInput = AirportsDB.GetAirport(coRouteParts[0]);
+                AirportJSON arrivalAirportInput = AirportsDB.GetAirport(coRouteParts[1].Substring(0, 4));
                 
                 _route.GetCompanyRoute().SetCoRouteID(departureAirportInput, arrivalAirportInput);
                 
@@ -488,9 +488,9 @@ public class FlightplanProfile
             case FmclrButton.FmcFunc.SetAltnCorte:
                 
                 string altnCoRouteID = Regex.Match(input, FMCRegex.coRteIdRegex).Value;
-                string aoneStone = altnCoRouteID.Insert(4, "/");
-                string[] atwoStwo = FMCStringUtility.Separate(aoneStone, '/');
-                SetAltCoRouteID(altnCoRouteID, atwoStwo[0], atwoStwo[1]);
+                string slashedAltnCoRouteID = altnCoRouteID.Insert(4, "/");
+                string[] altnCoRouteParts = FMCStringUtility.Separate(slashedAltnCoRouteID, '/');
+                SetAltCoRouteID(altnCoRouteID, altnCoRouteParts[0], altnCoRouteParts[1]);
                 
                 break;
             case FmclrButton.FmcFunc.SetV1:
