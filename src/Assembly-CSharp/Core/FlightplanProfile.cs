@@ -141,8 +141,7 @@ public class FlightplanProfile
     
     public string GetCruiseFLFormatted()
     {
-        int num = cruiseFL / 100;
-        string text = num.ToString();
+        string text = (cruiseFL / 100).ToString();
         text = text.Insert(0, "FL");
         return text;
     }
