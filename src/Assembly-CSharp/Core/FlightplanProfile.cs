@@ -206,7 +206,7 @@ public class FlightplanProfile
         return _engOutAccAltitude;
     }
     
-    public void SetEngOutAccAAltitude(int accAlt)
+    public void SetEngOutAccAltitude(int accAlt)
     {
         _engOutAccAltitude = accAlt;
     }
