@@ -103,8 +103,8 @@ public class FMCFlightplan : MonoBehaviour, IFMCQuerier
         
         //Correct DEP/ARR if input is DEP then ARR
         string queriedString = result._requestForThisResult.queriedStrings[0];
-        var queriedAirportString = fmcQueriedAirports[0];
-        bool isFirstAirport2Input = !queriedString.Equals(queriedAirportString.ident);
+        var firstQueriedAirport = fmcQueriedAirports[0];
+        bool isFirstAirport2Input = !queriedString.Equals(firstQueriedAirport.ident);
 
         if (isFirstAirport2Input)
         {
