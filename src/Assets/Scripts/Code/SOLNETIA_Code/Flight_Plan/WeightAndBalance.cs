@@ -42,15 +42,15 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             float dowArm = _AP.GetDOWArm_m();
             float cargoArm = _AP.GetCargoArm_m();
 
-            float a = dOW * dowArm;
-            float b = singlePaxWeight * pax * paxArm;
-            float c = cargo * cargoArm;
+            float dowMoment = dOW * dowArm;
+            float paxMoment = singlePaxWeight * pax * paxArm;
+            float cargoMoment = cargo * cargoArm;
 
             float tot = 0;
 
-            tot += a;
-            tot += c;
-            tot += b;
+            tot += dowMoment;
+            tot += cargoMoment;
+            tot += paxMoment;
 
             Debug.Log($"(LST) Total Moments = {tot}");
 
