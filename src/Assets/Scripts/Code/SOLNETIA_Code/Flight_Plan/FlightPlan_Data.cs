@@ -440,11 +440,11 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             return waypoints.Contains(wp);
         }
 
-        public void ReplaceWaypoint(FlightplanWaypoint X, FlightplanWaypoint Y) {
-            if(GetAllWaypoints().Contains(X)) {
-                int index = _waypoints.IndexOf(X);
-                _waypoints[index] = Y;
-                Y.SetWaypointFlightplanSection(GetFlightplanSection());
+        public void ReplaceWaypoint(FlightplanWaypoint target, FlightplanWaypoint replacement) {
+            if(GetAllWaypoints().Contains(target)) {
+                int index = _waypoints.IndexOf(target);
+                _waypoints[index] = replacement;
+                replacement.SetWaypointFlightplanSection(GetFlightplanSection());
             }
         }
     }
@@ -491,11 +491,11 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             }
         }
 
-        public void ReplaceWaypoint(FlightplanWaypoint X, FlightplanWaypoint Y) {
-            if(GetAllWaypoints().Contains(X)) {
-                int index = _enrouteWaypoints.IndexOf(X);
-                _enrouteWaypoints[index] = Y;
-                Y.SetWaypointFlightplanSection(GetFlightplanSection());
+        public void ReplaceWaypoint(FlightplanWaypoint target, FlightplanWaypoint replacement) {
+            if(GetAllWaypoints().Contains(target)) {
+                int index = _enrouteWaypoints.IndexOf(target);
+                _enrouteWaypoints[index] = replacement;
+                replacement.SetWaypointFlightplanSection(GetFlightplanSection());
             }
         }
 
@@ -604,7 +604,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                 _selectedAirport.SetWaypoint(null);
         }
 
-        public void ReplaceWaypoint(FlightplanWaypoint X, FlightplanWaypoint Y) {
+        public void ReplaceWaypoint(FlightplanWaypoint target, FlightplanWaypoint replacement) {
             Debug.LogError("Can not replace departure airport with waypoint through using ReplaceWaypoint().");
         }
 

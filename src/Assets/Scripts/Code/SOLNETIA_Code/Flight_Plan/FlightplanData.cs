@@ -66,7 +66,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
         void EraseWaypoint(FlightplanWaypoint wp);
 
-        void ReplaceWaypoint(FlightplanWaypoint X, FlightplanWaypoint Y);
+        void ReplaceWaypoint(FlightplanWaypoint target, FlightplanWaypoint replacement);
 
         bool HasWaypoint(FlightplanWaypoint wp);
 
