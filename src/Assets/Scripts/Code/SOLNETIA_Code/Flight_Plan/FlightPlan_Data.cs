@@ -49,25 +49,25 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         }
         public FlightplanWaypoint[] GetCompleteRouteWaypoints()
         {
-            List<FlightplanWaypoint> altRoute = new List<FlightplanWaypoint>();
+            List<FlightplanWaypoint> routeWaypoints = new List<FlightplanWaypoint>();
 
-            altRoute.Add(GetOriginData().GetSelectedAirport().GetWaypoint());
+            routeWaypoints.Add(GetOriginData().GetSelectedAirport().GetWaypoint());
 
             FlightplanWaypoint[] sidWaypoints = GetDepartureProcedureData().GetAllWaypoints();
-            altRoute.AddRange(sidWaypoints);
+            routeWaypoints.AddRange(sidWaypoints);
             Debug.Log($"Added {sidWaypoints.Length} SID waypoints.");
 
             FlightplanWaypoint[] enrouteWaypoints = GetEnrouteData().GetAllWaypoints();
-            altRoute.AddRange(enrouteWaypoints);
+            routeWaypoints.AddRange(enrouteWaypoints);
             Debug.Log($"Added {enrouteWaypoints.Length} enroute waypoints.");
 
             FlightplanWaypoint[] starWaypoints = GetArrivalProcedureData().GetAllWaypoints();
-            altRoute.AddRange(starWaypoints);
+            routeWaypoints.AddRange(starWaypoints);
             Debug.Log($"Added {starWaypoints.Length} STAR waypoints.");
 
-            altRoute.Add(GetDestinationData().GetSelectedAirport().GetWaypoint());
+            routeWaypoints.Add(GetDestinationData().GetSelectedAirport().GetWaypoint());
 
-            return altRoute.ToArray();
+            return routeWaypoints.ToArray();
         }
 
         public static event Action<FlightplanWaypoint> OnFlightplanWaypointErased;
