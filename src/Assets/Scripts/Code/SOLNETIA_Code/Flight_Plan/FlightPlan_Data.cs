@@ -248,8 +248,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
         public string GetWaypointDisplayName()
         {
-            bool d = IsDiscontinuity();
-            if(d) 
+            if(IsDiscontinuity()) 
             {
                 return _discontinuityLine;
             }
@@ -436,8 +435,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         }
 
         public bool HasWaypoint(FlightplanWaypoint wp) {
-            var waypoints = GetAllWaypoints();
-            return waypoints.Contains(wp);
+            return GetAllWaypoints().Contains(wp);
         }
 
         public void ReplaceWaypoint(FlightplanWaypoint target, FlightplanWaypoint replacement) {
@@ -530,8 +528,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         }
 
         public bool HasWaypoint(FlightplanWaypoint wp) {
-            var waypoints = GetAllWaypoints();
-            return waypoints.Contains(wp);
+            return GetAllWaypoints().Contains(wp);
         }
     }
 
@@ -609,8 +606,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         }
 
         public bool HasWaypoint(FlightplanWaypoint wp) {
-            var waypoints = GetAllWaypoints();
-            return waypoints.Contains(wp);
+            return GetAllWaypoints().Contains(wp);
         }
     }
     public class StructuredRouteArgs {
