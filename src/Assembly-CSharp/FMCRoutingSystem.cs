@@ -862,7 +862,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
 
         FlightplanWaypoint wpt = new FlightplanWaypoint(input, type, true);
         // The section we should assign will be the same as the last waypoint interacted.
-        wpt.SetWaypointFlightplanSection(FlightplanWaypoint.GetLastInterctedWaypoint().GetWaypointFlightplanSection());
+        wpt.SetWaypointFlightplanSection(FlightplanWaypoint.GetLastInteractedWaypoint().GetWaypointFlightplanSection());
 
         // Insert at the last waypoint that we have interacted with.
         InsertWaypoint(wpt, null);
@@ -876,7 +876,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
     {
         if (customTarget == null)
         {
-            customTarget = FlightplanWaypoint.GetLastInterctedWaypoint();
+            customTarget = FlightplanWaypoint.GetLastInteractedWaypoint();
             Debug.Log("Waypoint insertion system appointed {} as insertion target.");
         }
 

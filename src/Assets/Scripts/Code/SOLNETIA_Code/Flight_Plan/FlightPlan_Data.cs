@@ -355,7 +355,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             return GetWaypointTypesForString(input)[0];
         }
         
-        public static FlightplanWaypoint GetLastInterctedWaypoint() {
+        public static FlightplanWaypoint GetLastInteractedWaypoint() {
             return _lastClickedWaypoint;
         }
         public static void SetLastInteractedWaypoint(FlightplanWaypoint wpt) {
