@@ -87,9 +87,9 @@ public class FMCInitializerSystem
         SubmitInputAndWriteBackEnd(taxi.ToString("F1", CultureInfo.InvariantCulture), FmclrButton.FmcFunc.SetTaxiFuel);
 
         // passengers and cargo
-        int paxKgCap = GlobalFlightData.Instance._aircraftProfile._PAX_CAP;
+        int paxCap = GlobalFlightData.Instance._aircraftProfile._PAX_CAP;
         float cargoKgCap = GlobalFlightData.Instance._aircraftProfile._CARGO_CAP_KG;
-        int randomPaxCount = UnityEngine.Random.Range((int)(paxKgCap * 0.25f), paxKgCap);
+        int randomPaxCount = UnityEngine.Random.Range((int)(paxCap * 0.25f), paxCap);
         float randomCargoKg = UnityEngine.Random.Range((cargoKgCap * 0.25f), cargoKgCap);
 
         // trip, alt, final fuels (block = 1.65 x trip + taxi, within the tanks)
@@ -166,12 +166,12 @@ public class FMCInitializerSystem
 
     private static List<AirportJSON> GetAirports(bool intlsOnly, params string[] region_initials_desired)
     {
-        List<AirportJSON> foo = new List<AirportJSON>();
+        List<AirportJSON> airports = new List<AirportJSON>();
         foreach (string initial in region_initials_desired)
         {
-            foo.AddRange(AirportsDB.GetWorldAirportsFiltered(AirportsDB.GetWorldAirports().ToList(), intlsOnly, initial));
+            airports.AddRange(AirportsDB.GetWorldAirportsFiltered(AirportsDB.GetWorldAirports().ToList(), intlsOnly, initial));
         }
-        return foo;
+        return airports;
     }
 
     public static void SubmitRandomDepartureArrivalAirports(List<AirportJSON> collection, out AirportJSON Dep_Airport, out AirportJSON Arr_Airport)
