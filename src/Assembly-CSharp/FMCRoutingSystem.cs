@@ -740,15 +740,15 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
         // Unlink other waypoints from the fixed header/footer slots
         foreach (var wp in route.GetCompleteRouteWaypoints())
         {
-            if ((object)wp == (object)w1 || (object)wp == (object)w6)
+            if (wp == w1 || wp == w6)
                 continue;
 
 
-            if ((UnityEngine.Object)wp.GetLinkedReader() == (UnityEngine.Object)header && fixedHeader)
+            if (wp.GetLinkedReader() == header && fixedHeader)
             {
                 wp.SetFMCReader(null);
             }
-            else if ((UnityEngine.Object)wp.GetLinkedReader() == (UnityEngine.Object)footer && fixedFooter)
+            else if (wp.GetLinkedReader() == footer && fixedFooter)
             {
                 wp.SetFMCReader(null);
             }
