@@ -236,12 +236,12 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
 
         foreach (FlightplanWaypoint point in points)
         {
-            int constraint1 = UnityEngine.Random.Range(220, 251); // separate to have no chance of getting same values.
-            constraint1 = 5 * (constraint1/5); // Make it divisible by 5 (instead of using rng.Next(0,6) and +1 all case values.
-            int constraint2 = UnityEngine.Random.Range(5000, 15001);
-            constraint2 = 50 * (constraint2 / 50);
+            int speedConstraint = UnityEngine.Random.Range(220, 251); // separate to have no chance of getting same values.
+            speedConstraint = 5 * (speedConstraint/5); // Make it divisible by 5 (instead of using rng.Next(0,6) and +1 all case values.
+            int altitudeConstraint = UnityEngine.Random.Range(5000, 15001);
+            altitudeConstraint = 50 * (altitudeConstraint / 50);
 
-            point.SetConstraints(constraint1, constraint2);
+            point.SetConstraints(speedConstraint, altitudeConstraint);
         }
 
         Debug.Log($"Generated constraints for {points.Length} waypoints.");
@@ -841,9 +841,9 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
         bool isAirport = Regex.IsMatch(input, FMCRegex.GetAirportRegex());
         bool isNavaid = Regex.IsMatch(input, FMCRegex.GetVORRegex());
 
-        bool isSomething = isAirport || isNavaid;
+        bool isAirportOrNavaid = isAirport || isNavaid;
 
-        if (!isSomething)
+        if (!isAirportOrNavaid)
         {
             Debug.LogError("Can not insert " + input + " as waypoint: invalid Airport/NAVAID format.");
             return;
