@@ -123,10 +123,10 @@ public class FMCScreenRenderer : MonoBehaviour
     {
         INOPRect.gameObject.SetActive(_show);
     }
-    public static void SetPageNumber(int p)
+    public static void SetPageNumber(int pageNumber)
     {
-        p = Mathf.Clamp(p, 1, Instance.maxNumberOfPagesInPage);
-        Instance._pageNumber = p;
+        pageNumber = Mathf.Clamp(pageNumber, 1, Instance.maxNumberOfPagesInPage);
+        Instance._pageNumber = pageNumber;
         Instance._pageCounterText.text = string.Format("{0}/{1}", Instance._pageNumber.ToString(), Instance.maxNumberOfPagesInPage);
     }
     public static int GetPageNumber()
@@ -272,9 +272,9 @@ public class FMCScreenRenderer : MonoBehaviour
         FMCPageManager.OnFMCPageLoaded -= DisplayINOPOnPageLoad;
     }
 
-    private void DisplayINOPOnPageLoad(FMCPage p)
+    private void DisplayINOPOnPageLoad(FMCPage page)
     {
-        Instance.DisplayINOP(p.INOP);
+        Instance.DisplayINOP(page.INOP);
     }
 
     public int _pageNumber = 1;

@@ -94,9 +94,9 @@ public class FMCScreenUIElement : MonoBehaviour
         return mainColorString;
     }
 
-    public void SetMainText(string x)
+    public void SetMainText(string text)
     {
-       SetReaderText(x, subText);
+       SetReaderText(text, subText);
     }
 
     /// <summary>
@@ -251,17 +251,17 @@ public class FMCScreenUIElement : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the SubText to the contents of "x",
+    /// Sets the SubText to the contents of "text",
     /// saving the previous SubText to the history.
     /// </summary>
-    /// <param name="x"></param>
-    public void SetSubText(string x)
+    /// <param name="text"></param>
+    public void SetSubText(string text)
     {
         if (ReaderLocked()) TryUnlockReader();
 
         if (ReaderLocked())
         {
-            if (!readerLockAuthor.RequestModifyReaderSubtext(this, x))
+            if (!readerLockAuthor.RequestModifyReaderSubtext(this, text))
             {
                 Debug.LogError($"Denied writing to reader's sub-text, reader is locked by author {readerLockAuthor}.");
                 return;
@@ -274,13 +274,13 @@ public class FMCScreenUIElement : MonoBehaviour
         // First, set generic sub-text (a granted request writes past the lock).
         IFmcReaderLockAuthor author = readerLockAuthor;
         readerLockAuthor = null;
-        SetReaderText(mainText, x);
+        SetReaderText(mainText, text);
         readerLockAuthor = author;
     }
 
-    public void SetSubTextAndClearKeypad(string x)
+    public void SetSubTextAndClearKeypad(string text)
     {
-        SetSubText(x);
+        SetSubText(text);
         FMCScreenRenderer.Instance.ClearKeypad();
     }
 
