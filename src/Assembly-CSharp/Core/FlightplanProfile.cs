@@ -221,9 +221,9 @@ public class FlightplanProfile
         takeOffFlaps = flap;
     }
 
-    public void SetTakeoffTrim(float t)
+    public void SetTakeoffTrim(float trim)
     {
-        takeoffTrim = t;
+        takeoffTrim = trim;
     }
 
     public float GetTHS()

@@ -192,7 +192,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
     public class FlightplanWaypoint
     {
         private FMCDataJS _source = null;
-        public FlightplanWaypoint(FMCDataJS dataset, bool r = true)
+        public FlightplanWaypoint(FMCDataJS dataset, bool removable = true)
         {
             string wpName = "";
             WaypointType type = WaypointType.Undefined;
@@ -207,14 +207,14 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
             WaypointName = wpName;
             WaypointType = type;
-            _removable = r;
+            _removable = removable;
             _source = dataset;
         }
-        public FlightplanWaypoint(string name,  WaypointType type, bool r = true)
+        public FlightplanWaypoint(string name,  WaypointType type, bool removable = true)
         {
             WaypointName = name;
             WaypointType = type;
-            _removable = r;
+            _removable = removable;
             _source = null;
         }
         public FMCDataJS GetDataSource() => _source;
@@ -224,9 +224,9 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         private bool _removable = true;
         public bool IsRemovable() => _removable;
 
-        public void SetRemovable(bool r)
+        public void SetRemovable(bool removable)
         {
-            _removable = r;
+            _removable = removable;
             Debug.Log($"Set removable to [{_removable}] for {GetWaypointRealName()}.");
         }
 
